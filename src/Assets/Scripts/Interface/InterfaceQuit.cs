@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class InterfaceQuit : MonoBehaviour
+{
+    public void QuitGame()
+    {
+        Application.Quit();
+    }
+}
