@@ -148,7 +148,7 @@ public class LevelBasic : MonoBehaviour
         }
     }
 
-    public Vector3 UseRealPos(int x, int y, bool occupy)//room type的function/根據表格進行spawn
+    public Vector3 UseRealPos(int x, int y, bool occupy = true, bool useCenter = false)//useCenter:房間中心被佔用(放寶箱)/room type的function/根據表格進行spawn
     {
         bool foundAvailableSlot = false;
         int j = 0;//第j個完成的place上沖突
@@ -160,7 +160,7 @@ public class LevelBasic : MonoBehaviour
                 {
                     if (x + i >= 0 && x + i < roomSize.x && y + k >= 0 && y + k < roomSize.y)
                     {
-                        if (roomSlotTable[x + i, y + k])
+                        if (roomSlotTable[x + i, y + k] && !(useCenter && Mathf.Abs(2 * (x + i) + 1 - roomSize.x) <= 1 && Mathf.Abs(2 * (y + k) + 1 - roomSize.y) <= 1))
                         {
                             x += i;
                             y += k;

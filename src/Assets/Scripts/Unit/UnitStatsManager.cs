@@ -316,7 +316,7 @@ public class UnitStatsManager : MonoBehaviour
         return true;
     }
 
-    public bool Hurt(int damage, GameObject attacker, Vector3 hitPos, bool isCritical)
+    public bool Hurt(int damage, GameObject attacker, Vector3 hitPos, bool isCritical = false)
     {
         if(immortal)
         {

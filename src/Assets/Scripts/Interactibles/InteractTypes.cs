@@ -1,0 +1,8 @@
+//交互方式
+public enum InteractTypes
+{
+    E,
+    HoldingE,
+    G,
+    HoldingG
+}
