@@ -59,6 +59,7 @@ namespace UnityEngine
     public static class Engine
     {
         internal static readonly List<GameObject> objects = new List<GameObject>();
+        internal static readonly List<Component> behaviours = new List<Component>(), colliders = new List<Component>(), bodies = new List<Component>(), others = new List<Component>();
         internal static readonly List<Object> destroyQueue = new List<Object>();
         internal static readonly List<Coroutine> coroutines = new List<Coroutine>();
         static readonly Dictionary<(Type, string), MethodInfo> methods = new Dictionary<(Type, string), MethodInfo>();
@@ -78,31 +79,41 @@ namespace UnityEngine
             Resume(co => !(co.wait is WaitForFixedUpdate) && co.waitFrame < Time.frameCount &&
                 (!(co.wait is WaitForSeconds) || Time.timeAsDouble >= co.resumeTime - 1e-6) &&
                 (!(co.wait is Coroutine inner) || inner.done));
-            foreach (var agent in Live<AI.NavMeshAgent>()) agent.Step();
-            foreach (var animator in Live<Animator>()) animator.Step();
+            foreach (var agent in Live<AI.NavMeshAgent>(others)) agent.Step();
+            foreach (var animator in Live<Animator>(others)) animator.Step();
             FlushDestroys();
             SceneManagement.SceneManager.Flush();
             Input.EndFrame();
         }
 
-        // Stand-in-only: the enabled components of type T on active scene objects.
-        public static List<T> Live<T>() where T : Component
+        internal static void Register(Component c)
+        {
+            if (c is MonoBehaviour) behaviours.Add(c);
+            else if (c is Collider) colliders.Add(c);
+            else if (c is Rigidbody) bodies.Add(c);
+            else if (c is AI.NavMeshAgent || c is Animator) others.Add(c);
+        }
+
+        // The enabled components of type T on active scene objects.
+        internal static List<T> Live<T>(List<Component> source) where T : Component
         {
             var list = new List<T>();
-            foreach (var go in objects.ToArray())
+            foreach (var c in source.ToArray())
             {
-                if (!go.Live) continue;
-                foreach (var c in go.components)
-                {
-                    if (c is T t && c.Alive && (!(c is Behaviour b) || b.enabled)) list.Add(t);
-                }
+                if (c is T t && c.Alive && (!(c is Behaviour b) || b.enabled) && (!(c is Collider col) || col.enabled) && c.gameObject.Live) list.Add(t);
             }
             return list;
         }
 
+        internal static void Compact()
+        {
+            objects.RemoveAll(o => o.destroyed || o.isAsset);
+            foreach (var list in new[] { behaviours, colliders, bodies, others }) list.RemoveAll(c => c.destroyed || c.gameObject.isAsset);
+        }
+
         static void RunStarts()
         {
-            foreach (var mb in Live<MonoBehaviour>())
+            foreach (var mb in Live<MonoBehaviour>(behaviours))
             {
                 if (mb.started) continue;
                 mb.started = true;
@@ -112,7 +123,7 @@ namespace UnityEngine
 
         static void Send(string message)
         {
-            foreach (var mb in Live<MonoBehaviour>())
+            foreach (var mb in Live<MonoBehaviour>(behaviours))
             {
                 if (mb.started && mb.Alive && mb.enabled && mb.gameObject.Live) Call(mb, message);
             }
@@ -228,7 +239,7 @@ namespace UnityEngine
                     }
                 }
             }
-            objects.RemoveAll(o => o.destroyed);
+            Compact();
         }
 
         internal static void DestroyTree(GameObject go, bool detach)
@@ -244,7 +255,7 @@ namespace UnityEngine
         public static void Reset()
         {
             foreach (var go in objects.ToArray()) DestroyTree(go, false);
-            objects.Clear();
+            Compact();
             coroutines.Clear();
             destroyQueue.Clear();
             Input.Clear();
@@ -391,7 +402,7 @@ namespace UnityEngine.SceneManagement
             {
                 if (!go.isAsset && !go.transform.root.gameObject.keepOnLoad) Engine.DestroyTree(go, false);
             }
-            Engine.objects.RemoveAll(o => o.destroyed || o.isAsset);
+            Engine.Compact();
             Engine.coroutines.RemoveAll(co => !co.owner.Alive);
             activeScene = sceneName;
             if (builders.TryGetValue(sceneName, out var build)) build();

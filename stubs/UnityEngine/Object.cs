@@ -99,6 +99,7 @@ namespace UnityEngine
         {
             c.owner = this;
             components.Add(c);
+            Engine.Register(c);
         }
 
         public Component AddComponent(Type type)
