@@ -251,6 +251,12 @@ namespace UnityEngine
             foreach (var child in go.transform.children.ToArray()) DestroyTree(child.gameObject, false);
         }
 
+        // Stand-in-only: the active scene object with that name, for the host.
+        public static GameObject Find(string name) => objects.FirstOrDefault(o => o.Live && o.name == name);
+
+        // Stand-in-only: the active root objects of the scene, for the host.
+        public static IEnumerable<GameObject> Roots() => objects.Where(o => o.Live && o.transform.parent == null).ToList();
+
         // Stand-in-only: removes every scene object, for a fresh start.
         public static void Reset()
         {

@@ -334,7 +334,7 @@ namespace UnityEngine
         public static float Clamp(float v, float min, float max) => v < min ? min : v > max ? max : v;
         public static float Lerp(float a, float b, float t) => a + (b - a) * Clamp(t, 0, 1);
 
-        internal static string F2(float f) => f.ToString("F2", CultureInfo.InvariantCulture);
+        internal static string F2(float f) => (Math.Round(f, 2) + 0.0).ToString("F2", CultureInfo.InvariantCulture);
 
         // Gradient noise on a lattice of pseudo-random unit gradients, mapped to [0, 1].
         static readonly int[] perm = MakePermutation();

@@ -1,0 +1,97 @@
+// The "Lobby" scene: a room with the character select, its dummies and the characters to play.
+using UnityEngine;
+using UnityEngine.UI;
+
+public static partial class Scenes
+{
+    static void Lobby()
+    {
+        var c = Common();
+        CrossScene();
+        Box("Floor", null, new Vector3(0, -0.5f, 0), new Vector3(40, 1, 40));
+        Box("WallNorth", null, new Vector3(0, 2, 20), new Vector3(40, 4, 1));
+        Box("WallSouth", null, new Vector3(0, 2, -20), new Vector3(40, 4, 1));
+        Box("WallWest", null, new Vector3(-20, 2, 0), new Vector3(1, 4, 40));
+        Box("WallEast", null, new Vector3(20, 2, 0), new Vector3(1, 4, 40));
+
+        var pistol = Gun<ItemBasicGun>("Pistol", GrabbingQuality.Normal, 2, Bullet("Bullet")).gameObject;
+        c.characterList = new[]
+        {
+            Character("Knight", 0, 100, 5, 200, 0.1f, pistol),
+            Character("Ranger", 1, 80, 3, 300, 0.2f, pistol)
+        };
+        c.characterSelectCameraPos = new Vector3(0, 2, -4);
+        c.characterSelectCameraRot = new Vector3(15, 0, 0);
+        CharacterSelect(c);
+        c.ingameInterface.gameObject.SetActive(false);
+    }
+
+    static void CharacterSelect(GameControllerScript c)
+    {
+        var canvas = Canvas("CharacterSelectCanvas", true, typeof(InterfaceCharacterSelect));
+        var select = canvas.GetComponent<InterfaceCharacterSelect>();
+        c.characterSelectInterface = canvas.GetComponent<Canvas>();
+        select.identifyingText = Label("PointedName", canvas.transform);
+        select.menuOpenTime = 0.5f;
+        select.menuLeftBG = Panel("MenuLeft", canvas.transform, new Vector2(-250, 0)).GetComponent<Image>();
+        select.menuRightBG = Panel("MenuRight", canvas.transform, new Vector2(250, 0)).GetComponent<Image>();
+        select.menuHeadBG = Panel("MenuHead", canvas.transform, new Vector2(0, 100)).GetComponent<Image>();
+        select.menuBottom = Panel("MenuBottom", canvas.transform, new Vector2(0, -150));
+        select.headTitle = UI("HeadTitle", canvas.transform);
+        select.headNameText = Label("HeadName", select.headTitle.transform);
+
+        var panel = UI("StatsPanel", canvas.transform);
+        select.nameText = Label("Name", panel.transform);
+        select.statHP = Bar("MaxHp", panel.transform, 999).gameObject;
+        select.statArmor = Bar("MaxArmor", panel.transform, 999).gameObject;
+        select.statMana = Bar("MaxMana", panel.transform, 999).gameObject;
+        select.statCritcal = Bar("Critical", panel.transform, 999).gameObject;
+
+        var begin = Button("Begin", canvas.transform).gameObject.AddComponent<InterfaceStartCharacterSelect>();
+        begin.GetComponent<Button>().onClick.AddListener(begin.StartCharacterSelect);
+        var back = Button("Back", canvas.transform).gameObject.AddComponent<InterfaceCharacterSelectMenuBack>();
+        back.characterSelectCanvas = canvas;
+        back.GetComponent<Button>().onClick.AddListener(back.CharacterSelectMenuBack);
+        var go = Button("Go", canvas.transform).gameObject.AddComponent<InterfaceStartIngame>();
+        go.characterSelectCanvas = canvas;
+        go.GetComponent<Button>().onClick.AddListener(go.StartLobbyGame);
+        var change = go.gameObject.AddComponent<InterfaceUIMethods>();
+        change.canvas2Show = c.ingameInterface.gameObject;
+        change.canvas2Hide = canvas;
+        change.loadingDuration = 1;
+        change.fadeDuration = 1;
+        select.buttonBack = back.GetComponent<Button>();
+        select.buttonGo = go.GetComponent<Button>();
+
+        c.characterSelectHiddenObj = new[] { panel, back.gameObject, go.gameObject };
+        c.characterSelectShowingObj = new[]
+        {
+            Label("ChooseTitle", canvas.transform, "Choose your character").gameObject,
+            Dummy("Knight", 0, -2), Dummy("Ranger", 1, 0), Dummy("Stranger", 2, 2)
+        };
+        foreach (var hidden in c.characterSelectHiddenObj) hidden.SetActive(false);
+        foreach (var showing in c.characterSelectShowingObj) showing.SetActive(false);
+    }
+
+    static GameObject Panel(string name, Transform parent, Vector2 anchoredPosition)
+    {
+        var panel = UI(name, parent, typeof(Image));
+        ((RectTransform)panel.transform).anchoredPosition = anchoredPosition;
+        return panel;
+    }
+
+    // A character's stand-in in the lobby: pointing at it names it, holding the mouse previews it.
+    static GameObject Dummy(string name, int id, float x)
+    {
+        var dummy = Obj(name + "Dummy", null, new Vector3(x, 0, 5), typeof(BoxCollider), typeof(MeshRenderer), typeof(InterfaceCharacterDummy));
+        dummy.tag = "CharacterDummy";
+        var box = dummy.GetComponent<BoxCollider>();
+        box.center = new Vector3(0, 1, 0);
+        box.size = new Vector3(1, 2, 1);
+        var script = dummy.GetComponent<InterfaceCharacterDummy>();
+        script.characterName = name;
+        script.characterID = id;
+        script.characterCenterObj = Obj("Center", dummy.transform, new Vector3(0, 1.5f, -2.5f));
+        return dummy;
+    }
+}

@@ -1,0 +1,219 @@
+// The parts every scene shares, built in code as a Unity scene would hold them: the game controller,
+// the camera stick and main camera, the canvases, the characters and the prefabs the game code instantiates.
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+
+public static partial class Scenes
+{
+    public static void Register()
+    {
+        SceneManager.Register("Lobby", Lobby);
+    }
+
+    // Stands in for the level map when no level is generated.
+    public static string Map() => "no level map in this scene";
+
+    static GameControllerScript Common()
+    {
+        prefabs.Clear();
+        var gc = Obj("GameController", null, typeof(GameControllerScript), typeof(CustomMethods));
+        gc.tag = "GameController";
+        gc.GetComponent<CustomMethods>().intPointCount = 3;
+        var c = gc.GetComponent<GameControllerScript>();
+        c.bgmRoom = new AudioClip { name = "bgmRoom" };
+        c.bgmLevel1 = new AudioClip { name = "bgmLevel1" };
+        c.viewDistance = 60;
+
+        var stick = Obj("CameraStick", null, typeof(CameraController));
+        stick.tag = "CameraStick";
+        var cam = Obj("Main Camera", stick.transform, typeof(Camera), typeof(AudioSource));
+        cam.tag = "MainCamera";
+        var camera = stick.GetComponent<CameraController>();
+        camera.mainCamera = cam;
+        camera.backDistance = 0.2f;
+        camera.camOffset = new Vector3(0.5f, 0.3f, -3);
+        camera.camEulerAngle = new Vector3(10, 0, 0);
+        camera.camAimingOffset = new Vector3(0.6f, 0.2f, -1.5f);
+        camera.camAimingEulerAngle = new Vector3(5, 0, 0);
+        c.cameraStick = stick;
+        c.main_Camera = cam.GetComponent<Camera>();
+
+        Canvases(c);
+        Effects(c);
+        return c;
+    }
+
+    static GameObject Canvas(string name, bool active, params System.Type[] types)
+    {
+        var canvas = UI(name, null, types);
+        Add<Canvas>(canvas);
+        canvas.SetActive(active);
+        return canvas;
+    }
+
+    static void Canvases(GameControllerScript c)
+    {
+        var ingame = Canvas("IngameCanvas", true).transform;
+        c.ingameInterface = ingame.GetComponent<Canvas>();
+
+        var items = UI("ItemBox", ingame, typeof(ItemBoxScript)).GetComponent<ItemBoxScript>();
+        var slot = Prefab("ItemSlot", typeof(RectTransform), typeof(Image), typeof(ItemSlotScript));
+        slot.GetComponent<ItemSlotScript>().slot = slot.GetComponent<Image>();
+        items.itemSlot = slot;
+        items.itemIdentifierBG = UI("ItemNameBG", items.transform, typeof(Image)).GetComponent<Image>();
+        items.itemIdentifyingText = Label("ItemName", items.transform);
+        items.slotCount = 10;
+        c.itemBox = items.gameObject;
+
+        var stats = UI("StatsBox", ingame, typeof(StatsBoxScript)).GetComponent<StatsBoxScript>();
+        stats.hpBar = Bar("HpBar", stats.transform, 0).gameObject;
+        stats.armorBar = Bar("ArmorBar", stats.transform, 0).gameObject;
+        stats.manaBar = Bar("ManaBar", stats.transform, 0).gameObject;
+        stats.goldText = Label("Gold", stats.transform, "0");
+        stats.blueText = Label("Blue", stats.transform, "0");
+        stats.manaCostText = Label("ManaCost", stats.transform, "0");
+        c.statsBox = stats.gameObject;
+
+        var skill = UI("SkillBox", ingame, typeof(SkillBoxScript)).GetComponent<SkillBoxScript>();
+        skill.skillBar = Bar("SkillBar", skill.transform, 0).gameObject;
+        skill.skillImage = UI("SkillReady", skill.transform, typeof(Image));
+        skill.skillNameText = Label("SkillName", skill.transform);
+        skill.skillMultiText = Label("SkillKnights", skill.transform);
+        c.skillBox = skill.gameObject;
+
+        c.identityfingText = Label("IdentifyText", ingame).gameObject;
+        c.costText = Label("PriceText", ingame).gameObject;
+        c.costBlueText = Label("PriceBlueText", ingame).gameObject;
+        c.costHpText = Label("PriceHpText", ingame).gameObject;
+        c.cursorPhysical = UI("Cursor", ingame, typeof(Image), typeof(WorldUI));
+        c.cursorPhysical.SetActive(false);
+
+        var switching = Canvas("SwitchingCanvas", false, typeof(InterfaceSwitchingCanvas)).GetComponent<InterfaceSwitchingCanvas>();
+        switching.darkBG = UI("Dark", switching.transform, typeof(Image)).GetComponent<Image>();
+        switching.loadingText = Label("Loading", switching.transform);
+        switching.tipText = Label("Tip", switching.transform);
+        switching.loadingString = "Loading...";
+        switching.loadingEndString = "Ready";
+        switching.tipStrings = new[] { "Hold the left mouse button to fire.", "Press Q to call the knights.", "Press E to pick things up." };
+        c.switchingCanvas = switching.GetComponent<Canvas>();
+
+        c.pauseCanvas = Canvas("PauseCanvas", false).GetComponent<Canvas>();
+        c.hurtCanvas = Canvas("HurtCanvas", false).GetComponent<Canvas>();
+        c.deathCanvas = Canvas("DeathCanvas", false).GetComponent<Canvas>();
+        c.fridgeCanvas = Canvas("FridgeCanvas", false).GetComponent<Canvas>();
+    }
+
+    // The effects and buff icons a unit shows: blank placeholders for art.
+    static void Effects(GameControllerScript c)
+    {
+        c.shieldEffect = Prefab("ShieldEffect", typeof(MeshRenderer));
+        c.burningEffect = Prefab("BurningEffect", typeof(MeshRenderer));
+        c.poisonedEffect = Prefab("PoisonedEffect", typeof(MeshRenderer));
+        c.frozenEffect = Prefab("FrozenEffect", typeof(MeshRenderer));
+        c.knightEffect = Prefab("KnightEffect", typeof(MeshRenderer));
+        c.burningUI = Prefab("BurningIcon", typeof(RectTransform), typeof(Image), typeof(WorldUI));
+        c.stunnedUI = Prefab("StunnedIcon", typeof(RectTransform), typeof(Image), typeof(WorldUI));
+        c.poisonedUI = Prefab("PoisonedIcon", typeof(RectTransform), typeof(Image), typeof(WorldUI));
+    }
+
+    static void CrossScene()
+    {
+        Obj("CrossScene", null, typeof(CrossSceneScript)).tag = "CrossScene";
+    }
+
+    // A playable character: tag Player on the "TPP Only" layer, with the components a character carries.
+    static GameObject Character(string name, int id, int hp, int armor, int mana, float crit, GameObject weapon)
+    {
+        var p = Prefab(name, typeof(CharacterController), typeof(UnitStatsManager), typeof(UnitInitStats), typeof(PlayerInputManager),
+            typeof(PlayerInteractController), typeof(PlayerItemController), typeof(PlayerSkillController), typeof(Player_Controller2),
+            typeof(Player_MovementCC2), typeof(AITargetOffset), typeof(UnitEliminateController));
+        p.tag = "Player";
+        p.layer = LayerMask.NameToLayer("TPP Only");
+        var body = p.GetComponent<CharacterController>();
+        body.center = new Vector3(0, 0.9f, 0);
+        body.height = 1.8f;
+        body.radius = 0.4f;
+
+        var stats = p.GetComponent<UnitStatsManager>();
+        stats.playerID = id;
+        stats.armorRegePerS = 1;
+        stats.armorRegeCd = 3;
+        stats.effectScale = Vector3.one;
+        stats.effectUIOffsetY = 2;
+        stats.orgEntity = Obj("Model", p.transform, typeof(MeshRenderer));
+        stats.fragment = Obj("Fragments", p.transform, typeof(MeshRenderer));
+        stats.fragment.SetActive(false);
+        stats.debrisTime = 3;
+
+        var init = p.GetComponent<UnitInitStats>();
+        init.characterName = name;
+        init.maxHp = hp;
+        init.maxArmor = armor;
+        init.maxMana = mana;
+        init.criticalChance = crit;
+        init.initWeapon = weapon;
+
+        var items = p.GetComponent<PlayerItemController>();
+        items.owner = p;
+        items.itemCount = 10;
+        items.itemThrowSpeed = 6;
+
+        var control = p.GetComponent<Player_Controller2>();
+        control.mouseSensitivity = 1;
+        control.cameraCenterObj = Obj("CameraCenter", p.transform, new Vector3(0, 1.6f, 0));
+        control.weaponSlot = Obj("WeaponSlot", p.transform, new Vector3(0.3f, 1.2f, 0.3f));
+        var move = p.GetComponent<Player_MovementCC2>();
+        move.moveSpeed = 5;
+        move.jumpPower = 5;
+        move.coliForce = 20;
+        p.GetComponent<AITargetOffset>().tagretPositionObj = Obj("TargetPoint", p.transform, new Vector3(0, 1, 0));
+        return p;
+    }
+
+    // A gun's pickup: the item and its grabbing on a falling body, with its model and icon.
+    static T Gun<T>(string name, GrabbingQuality quality, int manaCost, GameObject projectile) where T : ItemBasicGun
+    {
+        var pickup = Prefab(name, typeof(Rigidbody), typeof(SphereCollider), typeof(InteractableItemGrabbing), typeof(T));
+        pickup.tag = "Interactable";
+        pickup.GetComponent<SphereCollider>().radius = 0.3f;
+        var grab = pickup.GetComponent<InteractableItemGrabbing>();
+        grab.identifyingName = name;
+        grab.entity = Obj("Entity", pickup.transform, typeof(MeshRenderer));
+        grab.farDistance = 3;
+
+        var model = Prefab(name + "Model", typeof(GunEntity));
+        var gun = model.GetComponent<GunEntity>();
+        gun.shootObj = Obj("Muzzle", model.transform, new Vector3(0.3f, 1.3f, 0.8f));
+        gun.fireLight = Obj("FireLight", model.transform, new Vector3(0.3f, 1.3f, 0.9f), typeof(Light));
+        gun.fireLight.SetActive(false);
+
+        var item = pickup.GetComponent<T>();
+        item.itemName = name;
+        item.quality = quality;
+        item.manaCost = manaCost;
+        item.itemEntity = model;
+        item.itemImage = Prefab(name + "Icon", typeof(RectTransform), typeof(Image)).GetComponent<Image>();
+        item.projectile = projectile;
+        item.shootPerS = 4;
+        item.shootSpeed = 30;
+        item.damage = 5;
+        item.criticalDamage = 10;
+        return item;
+    }
+
+    static GameObject Bullet(string name)
+    {
+        var bullet = Prefab(name, typeof(Rigidbody), typeof(SphereCollider), typeof(ProjectileBullet));
+        bullet.layer = LayerMask.NameToLayer("Friendly Projectile");
+        bullet.GetComponent<Rigidbody>().useGravity = false;
+        var collider = bullet.GetComponent<SphereCollider>();
+        collider.radius = 0.1f;
+        collider.isTrigger = true;
+        var p = bullet.GetComponent<ProjectileBullet>();
+        p.lifeTime = 3;
+        p.collisionTags = new[] { "Untagged", "Hostile", "Interactable" };
+        p.damageTags = new[] { "Hostile" };
+        return bullet;
+    }
+}
