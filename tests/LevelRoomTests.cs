@@ -1,8 +1,6 @@
 using UnityEngine;
 using Xunit;
 
-[assembly: CollectionBehavior(DisableTestParallelization = true)]
-
 // UseRealPos: the slot rules that decorations, troops, floor plates and shop tables rest on.
 public class LevelRoomTests
 {

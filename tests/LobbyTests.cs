@@ -6,62 +6,45 @@ using Xunit;
 // The Lobby through the host: character select (J1) and the cross-scene object (J18).
 public class LobbyTests
 {
-    static Host Play(params string[] commands)
-    {
-        var host = new Host();
-        host.Play("Lobby");
-        Run(host, commands);
-        return host;
-    }
-
-    static void Run(Host host, params string[] commands)
-    {
-        foreach (var command in commands) Assert.Equal("", host.Execute(command));
-    }
-
-    static GameControllerScript Controller => GameObject.FindWithTag("GameController").GetComponent<GameControllerScript>();
-
-    static string[] Preview(string dummy) => new[] { "pointat " + dummy, "hold Mouse0", "frames 1", "release Mouse0", "frames 30" };
-
     [Fact]
     public void CharacterSelectPreviewsAndStartsTheChosenCharacter()
     {
-        var host = Play("frames 2", "click Begin", "frames 10", "pointat KnightDummy", "frames 1");
-        Assert.Equal("(0.00, 2.00, -4.00)", Controller.cameraStick.transform.position.ToString());
+        var host = Play.Scene("Lobby", "click Begin", "frames 10", "pointat KnightDummy", "frames 1");
+        Assert.Equal("(0.00, 2.00, -4.00)", Play.Controller.cameraStick.transform.position.ToString());
         Assert.Contains("PointedName=\"Knight\"", host.State());
-        var music = Controller.main_Camera.GetComponent<AudioSource>();
-        Assert.True(music.isPlaying && music.clip == Controller.bgmRoom);
+        var music = Play.Controller.main_Camera.GetComponent<AudioSource>();
+        Assert.True(music.isPlaying && music.clip == Play.Controller.bgmRoom);
 
-        Run(host, Preview("KnightDummy"));
+        Play.Run(host, Play.Preview("KnightDummy"));
         Assert.Contains("HeadName=\"Knight\" Name=\"Knight\" MaxHpValue=\"100/999\" MaxArmorValue=\"5/999\" MaxManaValue=\"200/999\" CriticalValue=\"0.1/999\"", host.State());
-        Assert.Equal("(-2.00, 1.50, 2.50)", Controller.cameraStick.transform.position.ToString());
+        Assert.Equal("(-2.00, 1.50, 2.50)", Play.Controller.cameraStick.transform.position.ToString());
 
-        Run(host, "press Escape", "frames 30");
+        Play.Run(host, "press Escape", "frames 30");
         Assert.DoesNotContain("MaxHpValue", host.State());
-        Assert.Equal("(0.00, 2.00, -4.00)", Controller.cameraStick.transform.position.ToString());
+        Assert.Equal("(0.00, 2.00, -4.00)", Play.Controller.cameraStick.transform.position.ToString());
 
-        Run(host, Preview("StrangerDummy"));
+        Play.Run(host, Play.Preview("StrangerDummy"));
         Assert.Contains("HeadName=\"Unknown\" Name=\"Stranger\" MaxHpValue=\"999/999\"", host.State());
 
-        Run(host, "click Back", "frames 30");
-        Run(host, Preview("RangerDummy"));
-        Run(host, "click Go", "frames 2");
+        Play.Run(host, "click Back", "frames 30");
+        Play.Run(host, Play.Preview("RangerDummy"));
+        Play.Run(host, "click Go", "frames 2");
         Assert.Contains("player: Ranger(Clone) (0.00, 0.00, 5.00) HP 80/80 armor 3/3 mana 300/300 gold 0 blue 0", host.State());
         Assert.Contains("canvas SwitchingCanvas: Loading=\"Loading...\"", host.State());
         Assert.DoesNotContain("CharacterSelectCanvas", host.State());
         Assert.Equal(CursorLockMode.Locked, Cursor.lockState);
         Assert.DoesNotContain("PistolIcon", host.State());
 
-        Run(host, "frames 25");
+        Play.Run(host, "frames 25");
         Assert.Contains("items: *1:PistolIcon 2:- 3:- 4:- 5:- 6:- 7:- 8:- 9:- 0:- | Pistol", host.State());
     }
 
     [Fact]
     public void CrossSceneObjectIsOneAcrossSceneLoads()
     {
-        Play("frames 2");
+        Play.Scene("Lobby");
         var cross = GameObject.FindWithTag("CrossScene").GetComponent<CrossSceneScript>();
-        var oldController = Controller;
+        var oldController = Play.Controller;
         cross.goldCoin = 42;
 
         SceneManager.LoadScene("Lobby");
@@ -71,6 +54,6 @@ public class LobbyTests
         Assert.Single(all);
         Assert.Same(cross.gameObject, all[0]);
         Assert.Equal(42, cross.goldCoin);
-        Assert.NotSame(oldController, Controller);
+        Assert.NotSame(oldController, Play.Controller);
     }
 }

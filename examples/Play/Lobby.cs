@@ -14,12 +14,11 @@ public static partial class Scenes
         Box("WallWest", null, new Vector3(-20, 2, 0), new Vector3(1, 4, 40));
         Box("WallEast", null, new Vector3(20, 2, 0), new Vector3(1, 4, 40));
 
-        var pistol = Gun<ItemBasicGun>("Pistol", GrabbingQuality.Normal, 2, Bullet("Bullet")).gameObject;
-        c.characterList = new[]
-        {
-            Character("Knight", 0, 100, 5, 200, 0.1f, pistol),
-            Character("Ranger", 1, 80, 3, 300, 0.2f, pistol)
-        };
+        var bin = Box("TrashBin", null, new Vector3(-6, 0.5f, 3), new Vector3(1, 1, 1));
+        bin.tag = "Interactable";
+        var trash = bin.AddComponent<InteractableTrashbin>();
+        trash.identifyingName = "Trash bin";
+        trash.farDistance = 3;
         c.characterSelectCameraPos = new Vector3(0, 2, -4);
         c.characterSelectCameraRot = new Vector3(15, 0, 0);
         CharacterSelect(c);

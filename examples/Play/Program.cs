@@ -130,21 +130,24 @@ public class Host
         var controller = GameObject.FindWithTag("GameController").GetComponent<GameControllerScript>();
         var player = controller.main_Player;
         if (!player) return;
-        float sensitivity = player.GetComponent<Player_Controller2>().mouseSensitivity;
-        Transform stick = controller.cameraStick.transform, cam = controller.main_Camera.transform;
-        float camPitch = cam.localRotation.eulerAngles.x;
-        Vector3 euler = stick.rotation.eulerAngles, camLocal = cam.localPosition, to = Center(target);
+        var control = player.GetComponent<Player_Controller2>();
+        Transform cam = controller.main_Camera.transform;
+        Vector3 euler = controller.cameraStick.transform.rotation.eulerAngles, to = Center(target);
         float yaw = euler.y, pitch = euler.x;
-        for (int i = 0; i < 4; i++)
+        for (int i = 0; i < 10; i++)
         {
-            Vector3 from = player.GetComponent<Player_Controller2>().cameraCenterObj.transform.position + Quaternion.Euler(pitch, yaw, 0) * camLocal;
-            Vector3 d = to - from;
-            yaw = Mathf.Atan2(d.x, d.z) * Mathf.Rad2Deg;
-            pitch = -Mathf.Atan2(d.y, new Vector2(d.x, d.z).magnitude) * Mathf.Rad2Deg - camPitch;
+            Quaternion stick = Quaternion.Euler(pitch, yaw, euler.z);
+            Vector3 from = control.cameraCenterObj.transform.position + stick * cam.localPosition;
+            Vector3 have = stick * cam.localRotation * Vector3.forward, want = to - from;
+            yaw += DeltaAngle(Heading(have).y, Heading(want).y);
+            pitch += DeltaAngle(Heading(have).x, Heading(want).x);
         }
-        Input.SetAxis("Mouse X", DeltaAngle(euler.y, yaw) / sensitivity);
-        Input.SetAxis("Mouse Y", -DeltaAngle(euler.x, pitch) / sensitivity);
+        Input.SetAxis("Mouse X", DeltaAngle(euler.y, yaw) / control.mouseSensitivity);
+        Input.SetAxis("Mouse Y", -DeltaAngle(euler.x, pitch) / control.mouseSensitivity);
     }
+
+    // Pitch (x) and yaw (y) of a direction, in degrees.
+    static Vector2 Heading(Vector3 d) => new Vector2(-Mathf.Atan2(d.y, new Vector2(d.x, d.z).magnitude), Mathf.Atan2(d.x, d.z)) * Mathf.Rad2Deg;
 
     static float DeltaAngle(float from, float to) => ((to - from) % 360 + 540) % 360 - 180;
 

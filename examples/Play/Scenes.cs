@@ -41,6 +41,19 @@ public static partial class Scenes
 
         Canvases(c);
         Effects(c);
+        Drops(c);
+        var pistol = Gun<ItemBasicGun>("Pistol", GrabbingQuality.Normal, 2, Bullet("Bullet"));
+        var shotgun = Gun<ItemShotgun>("Shotgun", GrabbingQuality.Green, 6, Bullet("Pellet"));
+        shotgun.fragCount = 5;
+        shotgun.errorRadius = 0.1f;
+        c.itemListWhite = new[] { pistol.gameObject, shotgun.gameObject };
+        var knights = Prefab("BuffKnight", typeof(BuffKnight));
+        knights.GetComponent<BuffKnight>().lifeTime = 10;
+        c.characterList = new[]
+        {
+            Character("Knight", 0, 100, 5, 200, 0.1f, pistol.gameObject, knights),
+            Character("Ranger", 1, 80, 3, 300, 0.2f, pistol.gameObject, knights)
+        };
         return c;
     }
 
@@ -117,13 +130,49 @@ public static partial class Scenes
         c.poisonedUI = Prefab("PoisonedIcon", typeof(RectTransform), typeof(Image), typeof(WorldUI));
     }
 
+    // What units drop: gold coins and mana orbs that fly to a player inside their trigger, and damage numbers.
+    static void Drops(GameControllerScript c)
+    {
+        var coin = Pickup<InteractableGoldCoin>("GoldCoin");
+        coin.money = 5;
+        coin.grabDistance = 1.2f;
+        coin.trackForce = 40;
+        c.goldCoin = coin.gameObject;
+        var orb = Pickup<InteractableManaOrb>("ManaOrb");
+        orb.manaRegePoint = 10;
+        orb.grabDistance = 1.2f;
+        orb.trackForce = 40;
+        c.manaOrb = orb.gameObject;
+
+        var damage = Prefab("DamageText", typeof(RectTransform), typeof(DamageTextScript), typeof(SmallOut), typeof(WorldUI));
+        var script = damage.GetComponent<DamageTextScript>();
+        script.text1 = UI("Number", damage.transform, typeof(Text), typeof(Outline)).GetComponent<Text>();
+        script.damageScale = 0.5f;
+        script.maxFontScale = 40;
+        var fade = damage.GetComponent<SmallOut>();
+        fade.lifeTimeRange = new Vector2(0.5f, 1);
+        fade.scaleTime = 0.3f;
+        c.damageText = damage;
+    }
+
+    static T Pickup<T>(string name) where T : InteractableBasic
+    {
+        var pickup = Prefab(name, typeof(Rigidbody), typeof(SphereCollider), typeof(T), typeof(MeshRenderer));
+        pickup.GetComponent<SphereCollider>().radius = 0.15f;
+        var magnet = Obj("Magnet", pickup.transform, typeof(SphereCollider));
+        magnet.layer = LayerMask.NameToLayer("Ignore Raycast");
+        magnet.GetComponent<SphereCollider>().radius = 4;
+        magnet.GetComponent<SphereCollider>().isTrigger = true;
+        return pickup.GetComponent<T>();
+    }
+
     static void CrossScene()
     {
         Obj("CrossScene", null, typeof(CrossSceneScript)).tag = "CrossScene";
     }
 
     // A playable character: tag Player on the "TPP Only" layer, with the components a character carries.
-    static GameObject Character(string name, int id, int hp, int armor, int mana, float crit, GameObject weapon)
+    static GameObject Character(string name, int id, int hp, int armor, int mana, float crit, GameObject weapon, GameObject knights)
     {
         var p = Prefab(name, typeof(CharacterController), typeof(UnitStatsManager), typeof(UnitInitStats), typeof(PlayerInputManager),
             typeof(PlayerInteractController), typeof(PlayerItemController), typeof(PlayerSkillController), typeof(Player_Controller2),
@@ -157,7 +206,7 @@ public static partial class Scenes
         var items = p.GetComponent<PlayerItemController>();
         items.owner = p;
         items.itemCount = 10;
-        items.itemThrowSpeed = 6;
+        items.itemThrowSpeed = 3;
 
         var control = p.GetComponent<Player_Controller2>();
         control.mouseSensitivity = 1;
@@ -168,6 +217,10 @@ public static partial class Scenes
         move.jumpPower = 5;
         move.coliForce = 20;
         p.GetComponent<AITargetOffset>().tagretPositionObj = Obj("TargetPoint", p.transform, new Vector3(0, 1, 0));
+        var skill = Obj("Skill", p.transform, typeof(SkillKnight)).GetComponent<SkillKnight>();
+        skill.skillName = "Knights";
+        skill.cd = 20;
+        skill.buffKnight = knights;
         return p;
     }
 

@@ -200,6 +200,7 @@ namespace UnityEngine
                             body.transform.position += push;
                             float into = Vector3.Dot(body.velocity, n);
                             if (into < 0) body.velocity -= n * into;
+                            if (n.y > 0.5f) Rub(body);
                             newContacts.Add((a, b));
                         }
                     }
@@ -212,6 +213,14 @@ namespace UnityEngine
             }
             contacts = newContacts;
             UpdateTriggers();
+        }
+
+        // Friction against what a body rests on, as Unity's default material (0.6) would give.
+        static void Rub(Rigidbody body)
+        {
+            Vector3 slide = new Vector3(body.velocity.x, 0, body.velocity.z);
+            float speed = slide.magnitude, loss = 0.6f * -gravity.y * Time.fixedDeltaTime;
+            body.velocity -= speed <= loss ? slide : slide * (loss / speed);
         }
 
         static void UpdateTriggers()

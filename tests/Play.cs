@@ -1,0 +1,37 @@
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+// Drives the host as a user would: typed commands on a fresh game.
+static class Play
+{
+    public static Host Scene(string scene, params string[] commands)
+    {
+        var host = new Host();
+        host.Play(scene);
+        Run(host, commands);
+        return host;
+    }
+
+    public static void Run(Host host, params string[] commands)
+    {
+        foreach (var command in commands) Assert.Equal("", host.Execute(command));
+    }
+
+    public static string[] Preview(string dummy) => new[] { "pointat " + dummy, "hold Mouse0", "frames 1", "release Mouse0", "frames 30" };
+
+    // The Lobby with the Knight chosen and its first weapon in hand.
+    public static Host Knight(params string[] commands)
+    {
+        var host = Scene("Lobby", "click Begin", "frames 10");
+        Run(host, Preview("KnightDummy"));
+        Run(host, "click Go", "frames 30");
+        Run(host, commands);
+        return host;
+    }
+
+    public static GameControllerScript Controller => GameObject.FindWithTag("GameController").GetComponent<GameControllerScript>();
+
+    public static GameObject Player => Controller.main_Player;
+}

@@ -1,0 +1,122 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+// Moving, looking and aiming (J2), the inventory (J3) and the skill (J8), through the host.
+public class PlayerControlTests
+{
+    static Vector3 Flat(Vector3 v) => new Vector3(v.x, 0, v.z).normalized;
+
+    [Fact]
+    public void WalksAlongTheCameraUntilAWallStopsIt()
+    {
+        var host = Play.Knight();
+        Transform player = Play.Player.transform;
+        Vector3 start = player.position, forward = Flat(Play.Controller.main_Camera.transform.forward);
+
+        Play.Run(host, "hold W", "frames 10", "release W", "frames 1");
+        Vector3 moved = player.position - start;
+        Assert.Equal(1, moved.magnitude, 2);
+        Assert.True(Vector3.Angle(moved, forward) < 1);
+
+        Play.Run(host, "hold W", "frames 600");
+        Vector3 stopped = player.position;
+        Play.Run(host, "frames 10", "release W");
+        Assert.Equal(stopped.ToString(), player.position.ToString());
+        Assert.Equal(19.1f, Mathf.Max(Mathf.Abs(stopped.x), Mathf.Abs(stopped.z)), 2);
+    }
+
+    [Fact]
+    public void JumpsOnlyFromTheGround()
+    {
+        var host = Play.Knight("press Space", "frames 15");
+        Transform player = Play.Player.transform;
+        Assert.True(player.position.y > 0.5f);
+
+        Play.Run(host, "press Space");
+        float top = 0;
+        for (int i = 0; i < 60; i++)
+        {
+            host.Frames(1);
+            top = Mathf.Max(top, player.position.y);
+        }
+        Assert.InRange(top, 1.1f, 1.3f);
+        Assert.Equal(0, player.position.y, 2);
+
+        Play.Run(host, "press Space", "frames 15");
+        Assert.True(player.position.y > 0.5f);
+    }
+
+    [Fact]
+    public void MouseTurnsTheCameraAndRightMouseAims()
+    {
+        var host = Play.Knight();
+        var controller = Play.Controller;
+        var cameraController = controller.cameraStick.GetComponent<CameraController>();
+        Transform stick = controller.cameraStick.transform, camera = controller.main_Camera.transform;
+        float yaw = stick.rotation.eulerAngles.y;
+
+        Play.Run(host, "mouse 30 -40", "frames 1");
+        Assert.Equal((yaw + 30) % 360, stick.rotation.eulerAngles.y, 1);
+        Play.Run(host, "mouse 0 -40", "frames 1", "mouse 0 -40", "frames 1");
+        Assert.Equal(50, stick.rotation.eulerAngles.x, 1);
+        Play.Run(host, "mouse 0 40", "frames 1");
+
+        Play.Run(host, "hold Mouse1", "hold W", "frames 60");
+        Assert.Equal(cameraController.camAimingOffset, camera.localPosition);
+        Assert.Equal(~(1 << LayerMask.NameToLayer("TPP Only")), controller.main_Camera.cullingMask);
+        Assert.True(Vector3.Angle(Flat(Play.Player.transform.forward), Flat(camera.forward)) < 5);
+        Vector3 before = Play.Player.transform.position;
+        Play.Run(host, "frames 10");
+        Assert.Equal(0.67f, (Play.Player.transform.position - before).magnitude, 2);
+
+        Play.Run(host, "release Mouse1", "release W", "frames 1");
+        Assert.Equal(cameraController.camOffset, camera.localPosition);
+        Assert.Equal(~(1 << LayerMask.NameToLayer("FPP Only")), controller.main_Camera.cullingMask);
+    }
+
+    [Fact]
+    public void PicksUpSwitchesThrowsAndBinsItems()
+    {
+        var host = Play.Knight("spawn Shotgun", "frames 30", "face Shotgun(Clone)", "frames 1", "face Shotgun(Clone)", "frames 1");
+        Assert.Contains("identify: \"Shotgun\"", host.State());
+        Assert.Equal(Color.green, Play.Controller.identityfingText.GetComponent<UnityEngine.UI.Text>().color);
+
+        Play.Run(host, "press E", "frames 2");
+        Assert.Contains("items: 1:PistolIcon *2:ShotgunIcon 3:- ", host.State());
+        Assert.Contains("| Shotgun", host.State());
+        Assert.Contains("mana cost 6", host.State());
+
+        Play.Run(host, "press Alpha1", "frames 1", "press G", "frames 40");
+        Assert.Contains("items: *1:- 2:ShotgunIcon 3:- ", host.State());
+        var thrown = Engine.Find("Pistol(Clone)");
+        Assert.Null(thrown.transform.parent);
+        Assert.True(thrown.GetComponent<InteractableItemGrabbing>().entity.activeSelf);
+
+        Play.Run(host, "face Pistol(Clone)", "frames 1", "face Pistol(Clone)", "frames 1", "press E", "frames 2");
+        Assert.Contains("items: *1:PistolIcon 2:ShotgunIcon 3:- ", host.State());
+
+        Play.Run(host, "face TrashBin", "frames 1", "face TrashBin", "frames 1");
+        Assert.Contains("identify: \"Trash bin\"", host.State());
+        Play.Run(host, "hold W", "frames 25", "release W", "face TrashBin", "frames 1", "face TrashBin", "frames 1", "press E", "frames 2");
+        Assert.Contains("items: *1:- 2:ShotgunIcon 3:- ", host.State());
+        Assert.Null(Engine.Find("Pistol(Clone)"));
+    }
+
+    [Fact]
+    public void SkillCallsTheKnightsThenCoolsDown()
+    {
+        var host = Play.Knight("press Q", "frames 2");
+        var stats = Play.Player.GetComponent<UnitStatsManager>();
+        Assert.Single(Play.Player.GetComponentsInChildren<BuffKnight>());
+        Assert.Equal(2, stats.shootFrequency);
+        Assert.Matches("skill: Knights cd 0.0\\d+/20 knights 1", host.State());
+
+        Play.Run(host, "frames 100", "press Q", "frames 2");
+        Assert.Single(Play.Player.GetComponentsInChildren<BuffKnight>());
+
+        Play.Run(host, "frames 400");
+        Assert.Empty(Play.Player.GetComponentsInChildren<BuffKnight>());
+        Assert.Equal(1, stats.shootFrequency);
+    }
+}
