@@ -19,6 +19,10 @@ public static partial class Scenes
         var trash = bin.AddComponent<InteractableTrashbin>();
         trash.identifyingName = "Trash bin";
         trash.farDistance = 3;
+        var portal = Box("Portal", null, new Vector3(-6, 1, 10), new Vector3(1, 2, 1)).AddComponent<InteractablePortal>();
+        portal.tag = "Interactable";
+        portal.identifyingName = "Portal";
+        portal.farDistance = 3;
         c.characterSelectCameraPos = new Vector3(0, 2, -4);
         c.characterSelectCameraRot = new Vector3(15, 0, 0);
         CharacterSelect(c);

@@ -6,13 +6,17 @@ using UnityEngine.UI;
 
 public static partial class Scenes
 {
+    // The scenes by name, and the layer collision matrix of the project settings: a side's projectiles pass
+    // through that side and through trigger volumes on "Ignore Raycast".
     public static void Register()
     {
         SceneManager.Register("Lobby", Lobby);
+        SceneManager.Register("Level1", Level1);
+        int friendly = LayerMask.NameToLayer("Friendly Projectile"), enemy = LayerMask.NameToLayer("Enemy Projectile");
+        int volumes = LayerMask.NameToLayer("Ignore Raycast");
+        foreach (var layer in new[] { LayerMask.NameToLayer("TPP Only"), friendly, volumes }) Physics.IgnoreLayerCollision(friendly, layer);
+        foreach (var layer in new[] { LayerMask.NameToLayer("Enemy Layer"), enemy, volumes }) Physics.IgnoreLayerCollision(enemy, layer);
     }
-
-    // Stands in for the level map when no level is generated.
-    public static string Map() => "no level map in this scene";
 
     static GameControllerScript Common()
     {
@@ -42,17 +46,14 @@ public static partial class Scenes
         Canvases(c);
         Effects(c);
         Drops(c);
-        var pistol = Gun<ItemBasicGun>("Pistol", GrabbingQuality.Normal, 2, Bullet("Bullet"));
-        var shotgun = Gun<ItemShotgun>("Shotgun", GrabbingQuality.Green, 6, Bullet("Pellet"));
-        shotgun.fragCount = 5;
-        shotgun.errorRadius = 0.1f;
-        c.itemListWhite = new[] { pistol.gameObject, shotgun.gameObject };
-        var knights = Prefab("BuffKnight", typeof(BuffKnight));
-        knights.GetComponent<BuffKnight>().lifeTime = 10;
+        Buffs(c);
+        Weapons(c);
+        Goods(c);
+        Enemies();
         c.characterList = new[]
         {
-            Character("Knight", 0, 100, 5, 200, 0.1f, pistol.gameObject, knights),
-            Character("Ranger", 1, 80, 3, 300, 0.2f, pistol.gameObject, knights)
+            Character("Knight", 0, 100, 5, 200, 0.1f, c.itemListWhite[0], prefabs["BuffKnight"]),
+            Character("Ranger", 1, 80, 3, 300, 0.2f, c.itemListWhite[0], prefabs["BuffKnight"])
         };
         return c;
     }
@@ -222,51 +223,5 @@ public static partial class Scenes
         skill.cd = 20;
         skill.buffKnight = knights;
         return p;
-    }
-
-    // A gun's pickup: the item and its grabbing on a falling body, with its model and icon.
-    static T Gun<T>(string name, GrabbingQuality quality, int manaCost, GameObject projectile) where T : ItemBasicGun
-    {
-        var pickup = Prefab(name, typeof(Rigidbody), typeof(SphereCollider), typeof(InteractableItemGrabbing), typeof(T));
-        pickup.tag = "Interactable";
-        pickup.GetComponent<SphereCollider>().radius = 0.3f;
-        var grab = pickup.GetComponent<InteractableItemGrabbing>();
-        grab.identifyingName = name;
-        grab.entity = Obj("Entity", pickup.transform, typeof(MeshRenderer));
-        grab.farDistance = 3;
-
-        var model = Prefab(name + "Model", typeof(GunEntity));
-        var gun = model.GetComponent<GunEntity>();
-        gun.shootObj = Obj("Muzzle", model.transform, new Vector3(0.3f, 1.3f, 0.8f));
-        gun.fireLight = Obj("FireLight", model.transform, new Vector3(0.3f, 1.3f, 0.9f), typeof(Light));
-        gun.fireLight.SetActive(false);
-
-        var item = pickup.GetComponent<T>();
-        item.itemName = name;
-        item.quality = quality;
-        item.manaCost = manaCost;
-        item.itemEntity = model;
-        item.itemImage = Prefab(name + "Icon", typeof(RectTransform), typeof(Image)).GetComponent<Image>();
-        item.projectile = projectile;
-        item.shootPerS = 4;
-        item.shootSpeed = 30;
-        item.damage = 5;
-        item.criticalDamage = 10;
-        return item;
-    }
-
-    static GameObject Bullet(string name)
-    {
-        var bullet = Prefab(name, typeof(Rigidbody), typeof(SphereCollider), typeof(ProjectileBullet));
-        bullet.layer = LayerMask.NameToLayer("Friendly Projectile");
-        bullet.GetComponent<Rigidbody>().useGravity = false;
-        var collider = bullet.GetComponent<SphereCollider>();
-        collider.radius = 0.1f;
-        collider.isTrigger = true;
-        var p = bullet.GetComponent<ProjectileBullet>();
-        p.lifeTime = 3;
-        p.collisionTags = new[] { "Untagged", "Hostile", "Interactable" };
-        p.damageTags = new[] { "Hostile" };
-        return bullet;
     }
 }

@@ -14,6 +14,7 @@ namespace UnityEngine
             GameObject source = original as GameObject ?? ((Component)original).gameObject;
             var map = new Dictionary<Object, Object>();
             GameObject copy = CopyTree(source, map);
+            Transform.epoch++;
             copy.name = source.name + "(Clone)";
             foreach (var pair in map)
             {
@@ -56,7 +57,15 @@ namespace UnityEngine
             return go;
         }
 
-        static IEnumerable<FieldInfo> SerializedFields(Type type)
+        static readonly Dictionary<Type, FieldInfo[]> fields = new Dictionary<Type, FieldInfo[]>();
+
+        static FieldInfo[] SerializedFields(Type type)
+        {
+            if (!fields.TryGetValue(type, out var found)) fields[type] = found = FindFields(type).ToArray();
+            return found;
+        }
+
+        static IEnumerable<FieldInfo> FindFields(Type type)
         {
             for (; type != null && type != typeof(Object) && type != typeof(object); type = type.BaseType)
             {

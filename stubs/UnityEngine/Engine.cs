@@ -62,6 +62,7 @@ namespace UnityEngine
         internal static readonly List<Component> behaviours = new List<Component>(), colliders = new List<Component>(), bodies = new List<Component>(), others = new List<Component>();
         internal static readonly List<Object> destroyQueue = new List<Object>();
         internal static readonly List<Coroutine> coroutines = new List<Coroutine>();
+        internal static bool compact;
         static readonly Dictionary<(Type, string), MethodInfo> methods = new Dictionary<(Type, string), MethodInfo>();
         static readonly Dictionary<MethodInfo, Func<object, object>> calls = new Dictionary<MethodInfo, Func<object, object>>();
 
@@ -238,8 +239,10 @@ namespace UnityEngine
                         c.gameObject.components.Remove(c);
                     }
                 }
+                compact = true;
             }
-            Compact();
+            if (compact) Compact();
+            compact = false;
         }
 
         internal static void DestroyTree(GameObject go, bool detach)

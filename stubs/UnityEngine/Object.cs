@@ -81,7 +81,11 @@ namespace UnityEngine
         public bool isAsset
         {
             get => assetValue || (transform.parent != null && transform.parent.gameObject.isAsset);
-            set => assetValue = value;
+            set
+            {
+                assetValue = value;
+                Engine.compact = true;
+            }
         }
 
         internal bool Live => Alive && !isAsset && activeInHierarchy;
@@ -118,8 +122,24 @@ namespace UnityEngine
 
         public T AddComponent<T>() where T : Component => (T)AddComponent(typeof(T));
 
-        public Component GetComponent(Type type) => components.FirstOrDefault(c => c.Alive && type.IsInstanceOfType(c));
-        public T GetComponent<T>() => (T)(object)GetComponent(typeof(T));
+        public Component GetComponent(Type type)
+        {
+            foreach (var c in components)
+            {
+                if (c.Alive && type.IsInstanceOfType(c)) return c;
+            }
+            return null;
+        }
+
+        public T GetComponent<T>()
+        {
+            foreach (var c in components)
+            {
+                if (c.Alive && c is T t) return t;
+            }
+            return default;
+        }
+
         public T[] GetComponents<T>() => components.Where(c => c.Alive && c is T).Cast<T>().ToArray();
 
         public T GetComponentInChildren<T>() => GetComponentsInChildren<T>().FirstOrDefault();
@@ -141,7 +161,15 @@ namespace UnityEngine
             }
         }
 
-        public T GetComponentInParent<T>() => GetComponentsInParent<T>().FirstOrDefault();
+        public T GetComponentInParent<T>()
+        {
+            for (var t = transform; t != null; t = t.parent)
+            {
+                var found = t.gameObject.GetComponent<T>();
+                if (found != null) return found;
+            }
+            return default;
+        }
 
         public T[] GetComponentsInParent<T>()
         {
@@ -153,9 +181,17 @@ namespace UnityEngine
             return list.ToArray();
         }
 
-        public static GameObject FindWithTag(string tag) => FindGameObjectsWithTag(tag).FirstOrDefault();
+        public static GameObject FindWithTag(string tag)
+        {
+            foreach (var o in Engine.objects)
+            {
+                if (o.tagValue == tag && o.Live) return o;
+            }
+            return null;
+        }
+
         public static GameObject FindGameObjectWithTag(string tag) => FindWithTag(tag);
-        public static GameObject[] FindGameObjectsWithTag(string tag) => Engine.objects.Where(o => o.Live && o.tagValue == tag).ToArray();
+        public static GameObject[] FindGameObjectsWithTag(string tag) => Engine.objects.Where(o => o.tagValue == tag && o.Live).ToArray();
     }
 
     public class Component : Object
@@ -187,6 +223,31 @@ namespace UnityEngine
         internal Transform parentValue;
         internal readonly List<Transform> children = new List<Transform>();
 
+        // World pose cache: any change to any transform makes every cache stale.
+        internal static int epoch;
+        int cachedEpoch = -1;
+        Vector3 worldPosition, worldScale;
+        Quaternion worldRotation;
+
+        void Refresh()
+        {
+            if (cachedEpoch == epoch) return;
+            if (parentValue == null)
+            {
+                worldPosition = localPositionValue;
+                worldRotation = localRotationValue;
+                worldScale = localScaleValue;
+            }
+            else
+            {
+                parentValue.Refresh();
+                worldPosition = parentValue.worldPosition + parentValue.worldRotation * Vector3.Scale(parentValue.worldScale, localPositionValue);
+                worldRotation = parentValue.worldRotation * localRotationValue;
+                worldScale = Vector3.Scale(parentValue.worldScale, localScaleValue);
+            }
+            cachedEpoch = epoch;
+        }
+
         public Transform parent
         {
             get => parentValue;
@@ -204,35 +265,36 @@ namespace UnityEngine
             parentValue?.children.Remove(this);
             parentValue = p;
             p?.children.Add(this);
+            epoch++;
             if (worldPositionStays)
             {
                 position = pos;
                 rotation = rot;
                 Vector3 ps = p == null ? Vector3.one : p.lossyScale;
-                localScaleValue = new Vector3(Div(scale.x, ps.x), Div(scale.y, ps.y), Div(scale.z, ps.z));
+                localScale = new Vector3(Div(scale.x, ps.x), Div(scale.y, ps.y), Div(scale.z, ps.z));
             }
         }
 
         static float Div(float a, float b) => b == 0 ? a : a / b;
 
-        public Vector3 localPosition { get => localPositionValue; set => localPositionValue = value; }
-        public Quaternion localRotation { get => localRotationValue; set => localRotationValue = value; }
-        public Vector3 localScale { get => localScaleValue; set => localScaleValue = value; }
+        public Vector3 localPosition { get => localPositionValue; set { localPositionValue = value; epoch++; } }
+        public Quaternion localRotation { get => localRotationValue; set { localRotationValue = value; epoch++; } }
+        public Vector3 localScale { get => localScaleValue; set { localScaleValue = value; epoch++; } }
 
         public Vector3 position
         {
-            get => parentValue == null ? localPositionValue : parentValue.TransformPoint(localPositionValue);
-            set => localPositionValue = parentValue == null ? value : parentValue.InverseTransformPoint(value);
+            get { Refresh(); return worldPosition; }
+            set => localPosition = parentValue == null ? value : parentValue.InverseTransformPoint(value);
         }
 
         public Quaternion rotation
         {
-            get => parentValue == null ? localRotationValue : parentValue.rotation * localRotationValue;
-            set => localRotationValue = parentValue == null ? value : Quaternion.Inverse(parentValue.rotation) * value;
+            get { Refresh(); return worldRotation; }
+            set => localRotation = parentValue == null ? value : Quaternion.Inverse(parentValue.rotation) * value;
         }
 
         public Vector3 eulerAngles { get => rotation.eulerAngles; set => rotation = Quaternion.Euler(value); }
-        public Vector3 lossyScale => parentValue == null ? localScaleValue : Vector3.Scale(parentValue.lossyScale, localScaleValue);
+        public Vector3 lossyScale { get { Refresh(); return worldScale; } }
 
         public Vector3 forward => rotation * Vector3.forward;
         public Vector3 up => rotation * Vector3.up;
@@ -252,7 +314,7 @@ namespace UnityEngine
         public void Rotate(Vector3 eulers, Space relativeTo = Space.Self)
         {
             Quaternion q = Quaternion.Euler(eulers);
-            if (relativeTo == Space.Self) localRotationValue = localRotationValue * q;
+            if (relativeTo == Space.Self) localRotation = localRotationValue * q;
             else rotation = q * rotation;
         }
 
@@ -260,7 +322,7 @@ namespace UnityEngine
 
         public void Rotate(Vector3 axis, float angle, Space relativeTo = Space.Self)
         {
-            if (relativeTo == Space.Self) localRotationValue = localRotationValue * Quaternion.AngleAxis(angle, axis);
+            if (relativeTo == Space.Self) localRotation = localRotationValue * Quaternion.AngleAxis(angle, axis);
             else rotation = Quaternion.AngleAxis(angle, axis) * rotation;
         }
 

@@ -72,12 +72,14 @@ namespace UnityEngine
             isGrounded = false;
             velocity = motion / Time.deltaTime;
             var hits = new List<Collider>();
+            var others = Engine.Live<Collider>(Engine.colliders)
+                .Where(o => !o.isTrigger && o != this && !IsOwn(o) && !Physics.Ignored(gameObject.layer, o.gameObject.layer))
+                .Select(o => (o, b: o.WorldBounds())).ToList();
             for (int pass = 0; pass < 3; pass++)
             {
-                foreach (var other in Engine.Live<Collider>(Engine.colliders))
+                foreach (var (other, b) in others)
                 {
-                    if (other.isTrigger || other == this || IsOwn(other) || Physics.Ignored(gameObject.layer, other.gameObject.layer)) continue;
-                    Bounds a = WorldBounds(), b = other.WorldBounds();
+                    Bounds a = WorldBounds();
                     if (!Physics.Overlaps(a, b)) continue;
                     float climb = b.max.y - a.min.y;
                     Vector3 push = climb >= 0 && climb <= stepOffset ? Vector3.up * climb : Physics.Separation(a, b);
@@ -176,32 +178,43 @@ namespace UnityEngine
             return Math.Abs(dx) <= Math.Abs(dz) ? new Vector3(dx, 0, 0) : new Vector3(0, 0, dz);
         }
 
+        // A live collider as one step sees it: its body and its world bounds.
+        class Shape
+        {
+            public Collider c;
+            public Rigidbody body;
+            public Bounds b;
+        }
+
         // One fixed step: bodies fall and move, are pushed out of solid colliders, then the messages go out.
         internal static void Simulate()
         {
+            var shapes = Engine.Live<Collider>(Engine.colliders).Select(c => new Shape { c = c, body = c.attachedRigidbody, b = c.WorldBounds() }).ToList();
+            var solid = shapes.Where(x => !x.c.isTrigger).ToList();
             var newContacts = new HashSet<(Collider, Collider)>();
-            var all = Engine.Live<Collider>(Engine.colliders);
             foreach (var body in Engine.Live<Rigidbody>(Engine.bodies))
             {
                 if (body.isKinematic) continue;
                 if (body.useGravity) body.velocity += gravity * Time.fixedDeltaTime;
                 body.transform.position += body.velocity * Time.fixedDeltaTime;
-                var own = all.Where(c => !c.isTrigger && c.attachedRigidbody == body).ToList();
+                var own = solid.Where(x => x.body == body).Select(x => x.c).ToList();
                 for (int pass = 0; pass < 2; pass++)
                 {
                     foreach (var a in own)
                     {
-                        foreach (var b in all)
+                        Bounds ba = a.WorldBounds();
+                        foreach (var other in solid)
                         {
-                            if (b.isTrigger || b.attachedRigidbody == body || Ignored(a.gameObject.layer, b.gameObject.layer)) continue;
-                            Bounds ba = a.WorldBounds(), bb = b.WorldBounds();
+                            if (other.body == body || Ignored(a.gameObject.layer, other.c.gameObject.layer)) continue;
+                            Bounds bb = other.body == null ? other.b : other.c.WorldBounds();
                             if (!Overlaps(ba, bb)) continue;
                             Vector3 push = Separation(ba, bb), n = push.normalized;
                             body.transform.position += push;
+                            ba = a.WorldBounds();
                             float into = Vector3.Dot(body.velocity, n);
                             if (into < 0) body.velocity -= n * into;
                             if (n.y > 0.5f) Rub(body);
-                            newContacts.Add((a, b));
+                            newContacts.Add((a, other.c));
                         }
                     }
                 }
@@ -212,7 +225,8 @@ namespace UnityEngine
                 Send(pair.Item2, "OnCollisionEnter", new Collision { gameObject = pair.Item1.gameObject, collider = pair.Item1 });
             }
             contacts = newContacts;
-            UpdateTriggers();
+            foreach (var x in shapes.Where(x => x.body != null)) x.b = x.c.WorldBounds();
+            UpdateTriggers(shapes);
         }
 
         // Friction against what a body rests on, as Unity's default material (0.6) would give.
@@ -223,13 +237,12 @@ namespace UnityEngine
             body.velocity -= speed <= loss ? slide : slide * (loss / speed);
         }
 
-        static void UpdateTriggers()
+        static void UpdateTriggers(List<Shape> shapes)
         {
-            var live = Engine.Live<Collider>(Engine.colliders).Select(c => (c, b: c.WorldBounds(), body: c.attachedRigidbody)).ToList();
             var now = new HashSet<(Collider, Collider)>();
-            foreach (var t in live.Where(x => x.c.isTrigger))
+            foreach (var t in shapes.Where(x => x.c.isTrigger))
             {
-                foreach (var o in live)
+                foreach (var o in shapes)
                 {
                     if (o.c == t.c || (o.body != null && o.body == t.body) || (o.c.isTrigger && now.Contains((o.c, t.c)))) continue;
                     if (t.body == null && o.body == null && !(t.c is CharacterController) && !(o.c is CharacterController)) continue;
