@@ -119,4 +119,19 @@ public class PlayerControlTests
         Assert.Empty(Play.Player.GetComponentsInChildren<BuffKnight>());
         Assert.Equal(1, stats.shootFrequency);
     }
+
+    [Fact]
+    public void KillingAHostileTakesFiveSecondsOffTheSkill()
+    {
+        var host = Play.Scene("Level1", "seed 5", "frames 100", "press Q", "frames 1");
+        var skill = Play.Player.GetComponentInChildren<SkillKnight>();
+        var room = Engine.Roots().Select(o => o.GetComponent<LevelEnemyRoom>()).First(r => r != null);
+        Play.Player.transform.position = room.transform.position + Vector3.up;
+        host.Frames(60);
+        float before = skill.tickCD;
+        var enemy = room.currentEnemies.First();
+        enemy.GetComponent<UnitStatsManager>().Hurt(9999, Play.Player, enemy.transform.position);
+        Assert.Equal(before - 5, skill.tickCD, 3);
+        Assert.Equal("Dead", enemy.tag);
+    }
 }

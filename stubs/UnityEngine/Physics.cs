@@ -250,15 +250,15 @@ namespace UnityEngine
                     now.Add((t.c, o.c));
                 }
             }
-            foreach (var pair in now.Where(p => !triggers.Contains(p)).ToList())
-            {
-                Send(pair.Item1, "OnTriggerEnter", pair.Item2);
-                Send(pair.Item2, "OnTriggerEnter", pair.Item1);
-            }
             foreach (var pair in triggers.Where(p => !now.Contains(p) && Alive(p.Item1) && Alive(p.Item2)).ToList())
             {
                 Send(pair.Item1, "OnTriggerExit", pair.Item2);
                 Send(pair.Item2, "OnTriggerExit", pair.Item1);
+            }
+            foreach (var pair in now.Where(p => !triggers.Contains(p)).ToList())
+            {
+                Send(pair.Item1, "OnTriggerEnter", pair.Item2);
+                Send(pair.Item2, "OnTriggerEnter", pair.Item1);
             }
             triggers = now;
         }
