@@ -17,6 +17,7 @@ static class Play
     public static void Run(Host host, params string[] commands)
     {
         foreach (var command in commands) Assert.Equal("", host.Execute(command));
+        Assert.Equal(0, Debug.errorCount);
     }
 
     public static string[] Preview(string dummy) => new[] { "pointat " + dummy, "hold Mouse0", "frames 1", "release Mouse0", "frames 30" };

@@ -48,7 +48,7 @@ public static partial class Scenes
         ai.meleePerS = 1;
         ai.leastDelta = 1;
         ai.meleeRange = 1.5f;
-        ai.meleeHitBox = Obj("HitBox", ai.transform, new Vector3(0, 1, 1));
+        ai.meleeHitBox = Obj("HitBox", ai.GetComponent<AITurret>().turret.transform, new Vector3(0, -0.2f, 1));
         ai.meleeHitBox.transform.localScale = new Vector3(1.5f, 2, 1.5f);
         ai.GetComponent<Animator>().Bind("IsMelee", ai, "isMeleeDamage", 1, 0);
         return ai;

@@ -37,6 +37,9 @@ public static partial class Scenes
         light.laserHeight = 5;
         c.spawnLight = light.gameObject;
         Minimap(c);
+        var begin = Obj("LevelStart", null, typeof(InterfaceUIMethods), typeof(InterfaceLevelStart)).GetComponent<InterfaceUIMethods>();
+        begin.loadingDuration = 1.5f;
+        begin.fadeDuration = 1;
 
         var start = c.gameObject.AddComponent<LevelStartScript>();
         start.worldBaseColi = Box("WorldBase", null, new Vector3(0, -10, 0), Vector3.one);

@@ -26,6 +26,7 @@ public static partial class Scenes
         c.characterSelectCameraPos = new Vector3(0, 2, -4);
         c.characterSelectCameraRot = new Vector3(15, 0, 0);
         CharacterSelect(c);
+        LobbyMenu(c);
         c.ingameInterface.gameObject.SetActive(false);
     }
 

@@ -76,7 +76,7 @@ public class Host
             case "face":
                 return Named(arg, Face);
             case "click":
-                var button = Engine.Find(arg)?.GetComponent<Button>();
+                var button = Find(arg)?.GetComponent<Button>();
                 if (button == null || !button.enabled) return "no active button: " + arg;
                 try
                 {
@@ -110,9 +110,17 @@ public class Host
 
     static float Number(string text) => float.Parse(text, CultureInfo.InvariantCulture);
 
+    // The object of that name nearest to the player, or to the camera.
+    static GameObject Find(string name)
+    {
+        var controller = GameObject.FindWithTag("GameController")?.GetComponent<GameControllerScript>();
+        Vector3 here = controller && controller.main_Player ? controller.main_Player.transform.position : Camera.main ? Camera.main.transform.position : Vector3.zero;
+        return Engine.Named(name).OrderBy(o => Vector3.Distance(o.transform.position, here)).FirstOrDefault();
+    }
+
     static string Named(string name, Action<GameObject> action)
     {
-        var go = Engine.Find(name);
+        var go = Find(name);
         if (go == null) return "no such object: " + name;
         action(go);
         return "";

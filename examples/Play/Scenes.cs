@@ -112,10 +112,7 @@ public static partial class Scenes
         switching.tipStrings = new[] { "Hold the left mouse button to fire.", "Press Q to call the knights.", "Press E to pick things up." };
         c.switchingCanvas = switching.GetComponent<Canvas>();
 
-        c.pauseCanvas = Canvas("PauseCanvas", false).GetComponent<Canvas>();
-        c.hurtCanvas = Canvas("HurtCanvas", false).GetComponent<Canvas>();
-        c.deathCanvas = Canvas("DeathCanvas", false).GetComponent<Canvas>();
-        c.fridgeCanvas = Canvas("FridgeCanvas", false).GetComponent<Canvas>();
+        Menus(c);
     }
 
     // The effects and buff icons a unit shows: blank placeholders for art.

@@ -254,8 +254,11 @@ namespace UnityEngine
             foreach (var child in go.transform.children.ToArray()) DestroyTree(child.gameObject, false);
         }
 
-        // Stand-in-only: the active scene object with that name, for the host.
-        public static GameObject Find(string name) => objects.FirstOrDefault(o => o.Live && o.name == name);
+        // Stand-in-only: the active scene objects with that name, for the host.
+        public static IEnumerable<GameObject> Named(string name) => objects.Where(o => o.name == name && o.Live).ToList();
+
+        // Stand-in-only: the first active scene object with that name.
+        public static GameObject Find(string name) => Named(name).FirstOrDefault();
 
         // Stand-in-only: the active root objects of the scene, for the host.
         public static IEnumerable<GameObject> Roots() => objects.Where(o => o.Live && o.transform.parent == null).ToList();
@@ -273,6 +276,7 @@ namespace UnityEngine
             Cursor.lockState = CursorLockMode.None;
             Cursor.visible = true;
             Application.quitRequested = false;
+            Debug.errorCount = 0;
         }
     }
 
@@ -354,8 +358,17 @@ namespace UnityEngine
 
     public static class Debug
     {
+        // Stand-in-only: how many errors were logged since the last Engine.Reset.
+        public static int errorCount { get; internal set; }
+
         public static void Log(object message) { Console.Error.WriteLine(message); }
-        public static void LogError(object message) { Console.Error.WriteLine("Error: " + message); }
+
+        public static void LogError(object message)
+        {
+            errorCount++;
+            Console.Error.WriteLine("Error: " + message);
+        }
+
         public static void DrawRay(Vector3 start, Vector3 dir, Color color) { Console.Error.WriteLine("Ray " + start + " " + dir); }
     }
 

@@ -83,6 +83,8 @@ namespace UnityEngine
                     if (!Physics.Overlaps(a, b)) continue;
                     float climb = b.max.y - a.min.y;
                     Vector3 push = climb >= 0 && climb <= stepOffset ? Vector3.up * climb : Physics.Separation(a, b);
+                    var body = other.attachedRigidbody;
+                    if (body != null && !body.isKinematic) push.y = 0;
                     transform.position += push;
                     if (push.y > 0 && push.y >= Math.Abs(push.x) && push.y >= Math.Abs(push.z)) isGrounded = true;
                     if (!hits.Contains(other)) hits.Add(other);
