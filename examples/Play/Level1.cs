@@ -113,11 +113,12 @@ public static partial class Scenes
         frame.levelText = Label("LevelText", frame.transform);
     }
 
-    // A room or route: its own trigger volume on "Ignore Raycast", floor and wall colliders, and the decorations.
+    // A room or route: its own trigger volume on "TransparentFX", which the aiming, laser, camera and AI casts
+    // leave out, floor and wall colliders, and the decorations.
     static T Level<T>(string name) where T : LevelBasic
     {
         var go = Prefab(name, typeof(BoxCollider), typeof(T));
-        go.layer = LayerMask.NameToLayer("Ignore Raycast");
+        go.layer = LayerMask.NameToLayer("TransparentFX");
         var trig = go.GetComponent<BoxCollider>();
         trig.isTrigger = true;
         trig.center = new Vector3(0, 2, 0);

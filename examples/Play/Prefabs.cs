@@ -145,10 +145,15 @@ public static partial class Scenes
         rocket.explosionRadius = 3;
         rocket.explosionForce = 300;
         var nuke = Projectile<ProjectileRocket>("Nuke", true, 6);
+        nuke.damage = 80;
         nuke.explosionEffect = Explosion("NukeExplosion", 8).gameObject;
         nuke.explosionRadius = 8;
         nuke.explosionForce = 800;
-        var target = Projectile<ProjectileNukeTarget>("NukeTarget", true, 8, false);
+        var target = Prefab("NukeTarget", typeof(Rigidbody), typeof(BoxCollider), typeof(ProjectileNukeTarget), typeof(MeshRenderer)).GetComponent<ProjectileNukeTarget>();
+        target.gameObject.layer = bullet.gameObject.layer;
+        target.GetComponent<BoxCollider>().size = new Vector3(0.2f, 0.05f, 0.2f);
+        target.lifeTime = 8;
+        target.deathDelayTime = 0.5f;
         target.nuke = nuke.gameObject;
         target.nukeHeight = 20;
         target.waitTime = 1;

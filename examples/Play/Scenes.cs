@@ -7,15 +7,15 @@ using UnityEngine.UI;
 public static partial class Scenes
 {
     // The scenes by name, and the layer collision matrix of the project settings: a side's projectiles pass
-    // through that side and through trigger volumes on "Ignore Raycast".
+    // through that side and through the trigger volumes of rooms and pickups.
     public static void Register()
     {
         SceneManager.Register("Lobby", Lobby);
         SceneManager.Register("Level1", Level1);
         int friendly = LayerMask.NameToLayer("Friendly Projectile"), enemy = LayerMask.NameToLayer("Enemy Projectile");
-        int volumes = LayerMask.NameToLayer("Ignore Raycast");
-        foreach (var layer in new[] { LayerMask.NameToLayer("TPP Only"), friendly, volumes }) Physics.IgnoreLayerCollision(friendly, layer);
-        foreach (var layer in new[] { LayerMask.NameToLayer("Enemy Layer"), enemy, volumes }) Physics.IgnoreLayerCollision(enemy, layer);
+        int rooms = LayerMask.NameToLayer("TransparentFX"), magnets = LayerMask.NameToLayer("Ignore Raycast");
+        foreach (var layer in new[] { LayerMask.NameToLayer("TPP Only"), friendly, rooms, magnets }) Physics.IgnoreLayerCollision(friendly, layer);
+        foreach (var layer in new[] { LayerMask.NameToLayer("Enemy Layer"), enemy, rooms, magnets }) Physics.IgnoreLayerCollision(enemy, layer);
     }
 
     static GameControllerScript Common()

@@ -50,6 +50,6 @@ public class ItemCharging : ItemBasicGun
 
     public override void StopUse()
     {
-        released = true;
+        released = isUsing;
     }
 }
