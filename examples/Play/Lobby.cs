@@ -27,6 +27,7 @@ public static partial class Scenes
         c.characterSelectCameraRot = new Vector3(15, 0, 0);
         CharacterSelect(c);
         LobbyMenu(c);
+        Props();
         c.ingameInterface.gameObject.SetActive(false);
     }
 
@@ -97,5 +98,64 @@ public static partial class Scenes
         script.characterID = id;
         script.characterCenterObj = Obj("Center", dummy.transform, new Vector3(0, 1.5f, -2.5f));
         return dummy;
+    }
+
+    static T Prop<T>(string name, Vector3 position, Vector3 size) where T : InteractableBasic
+    {
+        var prop = Box(name, null, position, size).AddComponent<T>();
+        prop.tag = "Interactable";
+        prop.identifyingName = name;
+        prop.farDistance = 3;
+        return prop;
+    }
+
+    // The lobby's props along its west side: TV, light switch, fridge and lottery with its eggs.
+    static void Props()
+    {
+        Prop<InteractableTV>("TV", new Vector3(-12, 1, 8), new Vector3(0.5f, 1, 1.5f));
+        var lamp = Obj("Lamp", null, new Vector3(0, 4, 0), typeof(Light));
+        var nightLamp = Obj("NightLamp", null, new Vector3(0, 4, 0), typeof(Light));
+        nightLamp.SetActive(false);
+        var light = Prop<InteractableLightSwitch>("LightSwitch", new Vector3(-12, 1.5f, 4), new Vector3(0.2f, 0.4f, 0.4f));
+        light.isOn = true;
+        light.lightObj = new[] { lamp };
+        light.darkObj = new[] { nightLamp };
+        Prop<InteractableFridge>("Fridge", new Vector3(-12, 1, 0), new Vector3(1, 2, 1));
+
+        var egg = Prefab("Egg", typeof(Rigidbody), typeof(SphereCollider), typeof(InteractableEgg));
+        egg.tag = "Interactable";
+        egg.GetComponent<SphereCollider>().radius = 0.25f;
+        var eggScript = egg.GetComponent<InteractableEgg>();
+        eggScript.identifyingName = "Egg";
+        eggScript.farDistance = 3;
+        eggScript.entity = Obj("Shell", egg.transform, typeof(MeshRenderer));
+        eggScript.debris = Obj("Debris", egg.transform, typeof(MeshRenderer));
+        eggScript.debris.SetActive(false);
+        eggScript.treasureShootSpeed = 4;
+        eggScript.debrisDuration = 1;
+
+        var lottery = Prop<InteractableLottery>("Lottery", new Vector3(-12, 1, -4), new Vector3(1.5f, 2, 1.5f));
+        lottery.GetComponent<BoxCollider>().isTrigger = true;
+        lottery.isShopping = true;
+        lottery.priceBlue = 100;
+        lottery.entity = lottery.gameObject;
+        Box("LotteryTray", lottery.transform, new Vector3(0, -0.45f, 0), new Vector3(1, 0.1f, 1));
+        lottery.eggs = Obj("Eggs", lottery.transform);
+        for (int i = 0; i < 3; i++)
+        {
+            var ball = Obj("Ball" + i, lottery.eggs.transform, new Vector3(-0.25f + 0.25f * i, -0.2f, 0), typeof(Rigidbody), typeof(SphereCollider), typeof(MeshRenderer));
+            ball.GetComponent<SphereCollider>().radius = 0.1f;
+        }
+        lottery.workingLights = Obj("WorkingLights", lottery.transform, typeof(Light));
+        lottery.shootLights = Obj("ShootLights", lottery.transform, typeof(Light));
+        lottery.workingLights.SetActive(false);
+        lottery.shootLights.SetActive(false);
+        lottery.eggShootObj = Obj("EggOut", null, new Vector3(-10.9f, 0.6f, -4));
+        lottery.eggShootObj.transform.rotation = Quaternion.Euler(-30, 90, 0);
+        lottery.eggCrankySpeed = 2;
+        lottery.crankDuration = 1;
+        lottery.loadDuration = 0.5f;
+        lottery.eggShootSpeed = 3;
+        lottery.rewards = new[] { egg };
     }
 }
