@@ -89,7 +89,8 @@ public static partial class Scenes
         var explosion = Explosion("EnemyExplosion", 2).gameObject;
         var bullet = Projectile<ProjectileBullet>("EnemyBullet", false, 3).gameObject;
         var missile = Missile("EnemyMissile", false, MissleNavTypes.Strike, explosion).gameObject;
-        var hover = Missile("EnemyHoverMissile", false, MissleNavTypes.Hover, explosion).gameObject;
+        var hover = Missile("EnemyHoverMissile", false, MissleNavTypes.Hover, explosion);
+        hover.damage = 8;
         var beam = Laser<ProjectileLaser>("EnemyLaserBeam", false, 40);
         beam.explosionEffect = explosion;
         beam.explosionRadius = 1;
@@ -106,7 +107,7 @@ public static partial class Scenes
         minigun.pipe = Obj("Pipe", minigun.shootObj.transform, typeof(MeshRenderer));
         minigun.GetComponent<Animator>().Bind("IsAiming", minigun, "rotSpeed", 720, 0);
         Ranged<AITroopMissile>("MissileTroop", 40, 3, 8, missile, new Vector2(2, 3)).shootSpeed = 8;
-        Ranged<AIDefenseMissile>("DefenseTroop", 50, 5, 8, hover, new Vector2(2, 3)).shootSpeed = 8;
+        Ranged<AIDefenseMissile>("DefenseTroop", 50, 5, 8, hover.gameObject, new Vector2(2, 3)).shootSpeed = 8;
         var laser = Ranged<AITroopLaser>("LaserTroop", 40, 3, 10, beam.gameObject, new Vector2(2, 3));
         laser.shootEffect = Obj("ShootEffect", laser.shootObj.transform, typeof(ParticleSystem));
         laser.laserPreObj = Track("PreAim", laser.shootObj.transform).gameObject;
@@ -116,7 +117,7 @@ public static partial class Scenes
         var track = Ranged<AITroopLaserTrack>("LaserTrackTroop", 40, 3, 5, null, new Vector2(0.2f, 0.3f));
         track.laserObj = Track("Laser", track.shootObj.transform).gameObject;
         track.turretSpeedMultiplier = 0.5f;
-        var boss = Ranged<AITroopBossLaserTrack>("BossLaserTrack", 200, 20, 10, hover, new Vector2(1, 2));
+        var boss = Ranged<AITroopBossLaserTrack>("BossLaserTrack", 200, 20, 10, hover.gameObject, new Vector2(1, 2));
         boss.laserObj = Track("Laser", boss.shootObj.transform).gameObject;
         boss.turretSpeedMultiplier = 0.5f;
         boss.errorRadius = 1;
