@@ -34,7 +34,7 @@ public class EnemyTests
         Assert.Null(far.targetObj);
         Assert.Null(other.targetObj);
         Assert.Equal(new Vector3(0, 0, 30), far.transform.position);
-        Assert.Equal(0, Engine.Named("EnemyBullet(Clone)").Count());
+        Assert.Empty(Engine.Named("EnemyBullet(Clone)"));
         Assert.Equal(105, PlayerHealth);
     }
 

@@ -11,7 +11,7 @@ public static partial class Scenes
         pickup.GetComponent<SphereCollider>().radius = 0.3f;
         var grab = pickup.GetComponent<T>();
         grab.identifyingName = name;
-        grab.entity = Obj("Entity", pickup.transform, typeof(MeshRenderer));
+        grab.entity = Bobbing(pickup.transform);
         grab.quality = quality;
         grab.farDistance = 3;
         grab.price = price;

@@ -23,6 +23,7 @@ public static partial class Scenes
         portal.tag = "Interactable";
         portal.identifyingName = "Portal";
         portal.farDistance = 3;
+        PortalEffects(portal.transform);
         c.characterSelectCameraPos = new Vector3(0, 2, -4);
         c.characterSelectCameraRot = new Vector3(15, 0, 0);
         CharacterSelect(c);
@@ -112,9 +113,14 @@ public static partial class Scenes
     // The lobby's props along its west side: TV, light switch, fridge and lottery with its eggs.
     static void Props()
     {
-        Prop<InteractableTV>("TV", new Vector3(-12, 1, 8), new Vector3(0.5f, 1, 1.5f));
+        Flashing(Prop<InteractableTV>("TV", new Vector3(-12, 1, 8), new Vector3(0.5f, 1, 1.5f)).transform);
         var lamp = Obj("Lamp", null, new Vector3(0, 4, 0), typeof(Light));
-        var nightLamp = Obj("NightLamp", null, new Vector3(0, 4, 0), typeof(Light));
+        var nightLamp = Obj("NightLamp", null, new Vector3(0, 4, 0), typeof(Light), typeof(ShiningLight));
+        nightLamp.GetComponent<ShiningLight>().lightRange = new Vector2(0.5f, 1.5f);
+        nightLamp.GetComponent<ShiningLight>().radiusRange = new Vector2(4, 6);
+        var fan = Obj("CeilingFan", null, new Vector3(0, 3.8f, 0), typeof(MeshRenderer), typeof(RotateAxis)).GetComponent<RotateAxis>();
+        fan.axis = Vector3.up;
+        fan.rotateSpeed = 90;
         nightLamp.SetActive(false);
         var light = Prop<InteractableLightSwitch>("LightSwitch", new Vector3(-12, 1.5f, 4), new Vector3(0.2f, 0.4f, 0.4f));
         light.isOn = true;

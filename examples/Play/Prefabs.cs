@@ -92,7 +92,7 @@ public static partial class Scenes
         pickup.GetComponent<SphereCollider>().radius = 0.3f;
         var grab = pickup.GetComponent<InteractableItemGrabbing>();
         grab.identifyingName = name;
-        grab.entity = Obj("Entity", pickup.transform, typeof(MeshRenderer));
+        grab.entity = Bobbing(pickup.transform);
         grab.farDistance = 3;
         grab.price = price;
 

@@ -194,8 +194,7 @@ public class Host
         var gc = GameObject.FindWithTag("GameController");
         var controller = gc ? gc.GetComponent<GameControllerScript>() : null;
         s.AppendLine("scene: " + SceneManager.activeScene + (controller && controller.isPaused ? " (paused)" : ""));
-        if (controller == null) return s.ToString().TrimEnd();
-        var player = controller.main_Player;
+        var player = controller ? controller.main_Player : null;
         if (player)
         {
             var box = controller.statsBox.GetComponent<StatsBoxScript>();
@@ -203,7 +202,7 @@ public class Host
                 " armor " + box.armorBar.GetComponent<InterfaceBarManager>().stat.text + " mana " + box.manaBar.GetComponent<InterfaceBarManager>().stat.text +
                 " gold " + box.goldText.text + " blue " + box.blueText.text + " mana cost " + box.manaCostText.text);
         }
-        if (controller.itemBox && controller.itemBox.activeInHierarchy)
+        if (controller && controller.itemBox.activeInHierarchy)
         {
             var items = controller.itemBox.GetComponent<ItemBoxScript>();
             var slots = controller.itemBox.GetComponentsInChildren<ItemSlotScript>().Select((slot, i) =>
@@ -213,9 +212,9 @@ public class Host
             });
             s.AppendLine("items: " + string.Join(" ", slots) + " | " + items.itemIdentifyingText.text);
         }
-        s.AppendLine("identify: \"" + TextOf(controller.identityfingText) + "\" price: \"" + TextOf(controller.costText) + "\" blue: \"" +
+        if (controller) s.AppendLine("identify: \"" + TextOf(controller.identityfingText) + "\" price: \"" + TextOf(controller.costText) + "\" blue: \"" +
             TextOf(controller.costBlueText) + "\" hp: \"" + TextOf(controller.costHpText) + "\"");
-        if (controller.skillBox && controller.skillBox.activeInHierarchy)
+        if (controller && controller.skillBox.activeInHierarchy)
         {
             var skill = controller.skillBox.GetComponent<SkillBoxScript>();
             s.AppendLine("skill: " + skill.skillNameText.text + " cd " + skill.skillBar.GetComponent<InterfaceBarManager>().stat.text +
@@ -226,7 +225,7 @@ public class Host
             var texts = canvas.GetComponentsInChildren<Text>().Where(t => t.enabled && t.text.Length > 0).Select(t => t.name + "=\"" + t.text + "\"");
             s.AppendLine("canvas " + canvas.name + ": " + string.Join(" ", texts));
         }
-        Vector3 here = player ? player.transform.position : controller.main_Camera.transform.position;
+        Vector3 here = player ? player.transform.position : Camera.main.transform.position;
         foreach (var go in Engine.Roots().Where(o => !(o.transform is RectTransform) && Vector3.Distance(o.transform.position, here) <= 30))
         {
             s.AppendLine("  " + Describe(go));

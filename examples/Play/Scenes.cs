@@ -12,6 +12,7 @@ public static partial class Scenes
     {
         SceneManager.Register("Lobby", Lobby);
         SceneManager.Register("Level1", Level1);
+        SceneManager.Register("City", City);
         int friendly = LayerMask.NameToLayer("Friendly Projectile"), enemy = LayerMask.NameToLayer("Enemy Projectile");
         int rooms = LayerMask.NameToLayer("TransparentFX"), magnets = LayerMask.NameToLayer("Ignore Raycast");
         foreach (var layer in new[] { LayerMask.NameToLayer("TPP Only"), friendly, rooms, magnets }) Physics.IgnoreLayerCollision(friendly, layer);
@@ -50,6 +51,7 @@ public static partial class Scenes
         Weapons(c);
         Goods(c);
         Enemies();
+        Spawnables(c);
         c.characterList = new[]
         {
             Character("Knight", 0, 100, 5, 200, 0.1f, c.itemListWhite[0], prefabs["BuffKnight"]),
