@@ -129,4 +129,16 @@ public class EnemyTests
         Assert.True(Engine.Find("Barrel(Clone)").GetComponent<HpManager>().hp < 30);
         Assert.Equal(name == "BossLaserTrack", missiles);
     }
+
+    [Fact]
+    public void PausedTroopsStandIdle()
+    {
+        var ai = Troop<AITroopMelee>("MeleeTroop");
+        Play.Run(host, "frames 70", "press Escape", "frames 2");
+        Vector3 at = ai.transform.position;
+        Play.Run(host, "frames 60");
+        Assert.Null(ai.targetObj);
+        Assert.Equal(at.ToString(), ai.transform.position.ToString());
+        Assert.Equal(105, PlayerHealth);
+    }
 }

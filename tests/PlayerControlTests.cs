@@ -134,4 +134,52 @@ public class PlayerControlTests
         Assert.Equal(before - 5, skill.tickCD, 3);
         Assert.Equal("Dead", enemy.tag);
     }
+
+    [Fact]
+    public void FullInventoryThrowsTheCurrentItemFirst()
+    {
+        var host = Play.Knight();
+        for (int i = 0; i < 10; i++)
+        {
+            var item = Object.Instantiate(Scenes.prefabs[i < 9 ? "Shotgun" : "Railgun"]).GetComponent<InteractableItemGrabbing>();
+            item.Interact(Play.Player, InteractTypes.E);
+        }
+        Play.Run(host, "frames 1");
+        Assert.Contains("items: 1:PistolIcon 2:ShotgunIcon", host.State());
+        Assert.Contains("*0:RailgunIcon | Railgun", host.State());
+        var thrown = Engine.Roots().Single(o => o.name == "Shotgun(Clone)");
+        Assert.True(thrown.GetComponent<InteractableItemGrabbing>().entity.activeSelf);
+        Assert.Equal(10, Play.Player.GetComponentsInChildren<Item>().Length);
+        Assert.Contains(Play.Player.GetComponentsInChildren<Item>(), i => i is ItemRailgun);
+    }
+
+    [Fact]
+    public void CameraStaysInFrontOfWallsAndShakesOnExplosions()
+    {
+        var host = Play.Knight("hold S", "frames 400", "release S", "frames 2");
+        var cameraController = Play.Controller.cameraStick.GetComponent<CameraController>();
+        Vector3 camera = Play.Controller.main_Camera.transform.localPosition;
+        Assert.True(camera.magnitude < cameraController.camOffset.magnitude - 0.1f);
+        Assert.Equal(0, Vector3.Angle(camera, cameraController.camOffset), 1);
+
+        Vector3 at = Play.Player.transform.position;
+        Play.Run(host, "spawn Explosion " + at.x + " 10 " + at.z, "frames 1");
+        var shaken = Enumerable.Range(0, 10).Select(_ => { host.Frames(1); return Play.Controller.main_Camera.transform.localPosition; }).ToList();
+        Assert.Contains(shaken, p => p != camera);
+        Play.Run(host, "frames 20");
+        Assert.Equal(camera, Play.Controller.main_Camera.transform.localPosition);
+    }
+
+    [Fact]
+    public void WalkingIntoABodyPushesIt()
+    {
+        var host = Play.Knight("face Floor", "frames 1");
+        Transform player = Play.Player.transform;
+        Vector3 ahead = player.position + Flat(Play.Controller.main_Camera.transform.forward) * 2;
+        Play.Run(host, "spawn Crate " + ahead.x + " 0.5 " + ahead.z, "frames 20");
+        var crate = Engine.Find("Crate(Clone)").transform;
+        Vector3 before = crate.position;
+        Play.Run(host, "hold W", "frames 40", "release W");
+        Assert.True(Vector3.Distance(before, crate.position) > 0.5f);
+    }
 }

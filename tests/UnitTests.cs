@@ -62,6 +62,39 @@ public class UnitTests
 
         Play.Run(host, "press F", "frames 1");
         Assert.Contains("HP 100/100 armor 2/2", host.State());
+
+        Stats.Hurt(12, null, Vector3.zero);
+        Assert.True(Stats.GoldCost(-7) && Stats.Hurt(-20, null, Vector3.zero));
+        Assert.Contains("HP 100/100 armor 0/2 mana 50/50 gold 7", host.State());
+    }
+
+    [Fact]
+    public void NothingCanBeTakenWhilePaused()
+    {
+        var host = Play.Knight("spawn TalentMaxHp", "frames 30", "press Escape", "frames 20");
+        Engine.Find("TalentMaxHp(Clone)").GetComponent<InteractableBasic>().Interact(Play.Player, InteractTypes.E);
+        Assert.Equal(100, Stats.maxHp);
+        Play.Run(host, "press Escape", "frames 20");
+        Engine.Find("TalentMaxHp(Clone)").GetComponent<InteractableBasic>().Interact(Play.Player, InteractTypes.E);
+        Assert.Equal(104, Stats.maxHp);
+    }
+
+    [Fact]
+    public void PricesRiseWithTheLevel()
+    {
+        var host = Play.Scene("Level1", "frames 1");
+        GameObject.FindWithTag("CrossScene").GetComponent<CrossSceneScript>().levelID = 3;
+        Play.Run(host, "spawn ShopChest 0 1 0", "frames 1");
+        Assert.Equal(30, Engine.Find("ShopChest(Clone)").GetComponent<InteractableBasic>().price);
+    }
+
+    [Fact]
+    public void WeightedRollsFollowTheirWeights()
+    {
+        Play.Scene("Lobby", "seed 7");
+        var picks = Enumerable.Range(0, 4000).Select(_ => CustomMethods.WeightedRandom(new[] { 0f, 1f, 3f })).ToList();
+        Assert.DoesNotContain(0, picks);
+        Assert.InRange(picks.Count(p => p == 2) / (float)picks.Count(p => p == 1), 2.6f, 3.4f);
     }
 
     [Fact]
