@@ -51,7 +51,18 @@ public class Host
     {
         string[] words = line.Trim().Split(' ', StringSplitOptions.RemoveEmptyEntries);
         if (words.Length == 0 || words[0].StartsWith("#")) return "";
-        string arg = words.Length > 1 ? string.Join(" ", words.Skip(1)) : "";
+        try
+        {
+            return Run(words, words.Length > 1 ? string.Join(" ", words.Skip(1)) : "");
+        }
+        catch (Exception e) when (e is FormatException || e is IndexOutOfRangeException)
+        {
+            return "bad arguments: " + line.Trim();
+        }
+    }
+
+    string Run(string[] words, string arg)
+    {
         switch (words[0])
         {
             case "frames":
@@ -88,6 +99,7 @@ public class Host
                 }
                 return "";
             case "scene":
+                if (!Scenes.names.Contains(arg)) return "no such scene: " + arg;
                 Play(arg);
                 return "";
             case "spawn":

@@ -8,11 +8,13 @@ public static partial class Scenes
 {
     // The scenes by name, and the layer collision matrix of the project settings: a side's projectiles pass
     // through that side and through the trigger volumes of rooms and pickups.
+    public static readonly string[] names = { "Lobby", "Level1", "City" };
+
     public static void Register()
     {
-        SceneManager.Register("Lobby", Lobby);
-        SceneManager.Register("Level1", Level1);
-        SceneManager.Register("City", City);
+        SceneManager.Register(names[0], Lobby);
+        SceneManager.Register(names[1], Level1);
+        SceneManager.Register(names[2], City);
         int friendly = LayerMask.NameToLayer("Friendly Projectile"), enemy = LayerMask.NameToLayer("Enemy Projectile");
         int rooms = LayerMask.NameToLayer("TransparentFX"), magnets = LayerMask.NameToLayer("Ignore Raycast");
         foreach (var layer in new[] { LayerMask.NameToLayer("TPP Only"), friendly, rooms, magnets }) Physics.IgnoreLayerCollision(friendly, layer);

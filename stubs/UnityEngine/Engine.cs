@@ -161,8 +161,6 @@ namespace UnityEngine
             }
         }
 
-        internal static bool Handles(Component target, string message) => Find(target.GetType(), message) != null;
-
         static MethodInfo Find(Type type, string message)
         {
             if (methods.TryGetValue((type, message), out var found)) return found;
@@ -291,11 +289,11 @@ namespace UnityEngine
 
     public enum KeyCode
     {
-        None = 0, Backspace = 8, Tab = 9, Return = 13, Escape = 27, Space = 32,
+        None = 0, Tab = 9, Return = 13, Escape = 27, Space = 32,
         Alpha0 = 48, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9,
         A = 97, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z,
         UpArrow = 273, DownArrow, RightArrow, LeftArrow,
-        RightShift = 303, LeftShift, RightControl, LeftControl, RightAlt, LeftAlt,
+        RightShift = 303, LeftShift, RightControl, LeftControl,
         Mouse0 = 323, Mouse1, Mouse2
     }
 
@@ -340,7 +338,7 @@ namespace UnityEngine
         }
     }
 
-    public enum CursorLockMode { None, Locked, Confined }
+    public enum CursorLockMode { None, Locked }
 
     public static class Cursor
     {

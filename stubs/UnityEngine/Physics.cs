@@ -8,8 +8,6 @@ namespace UnityEngine
 {
     public enum QueryTriggerInteraction { UseGlobal, Ignore, Collide }
 
-    public enum ForceMode { Force, Acceleration, Impulse, VelocityChange }
-
     public class Collider : Component
     {
         public bool enabled = true;
@@ -54,7 +52,7 @@ namespace UnityEngine
         public float radius = 0.5f;
         public float height = 2;
         public Vector3 center;
-        public float stepOffset = 0.3f;
+        const float stepOffset = 0.3f;
 
         public bool isGrounded { get; private set; }
         public Vector3 velocity { get; private set; }
