@@ -56,6 +56,14 @@ public static partial class Scenes
         return box;
     }
 
+    // A unit's model and the fragments that show when it breaks, hidden until then.
+    public static (GameObject, GameObject) Breakable(Transform parent)
+    {
+        var fragments = Obj("Fragments", parent, typeof(MeshRenderer));
+        fragments.SetActive(false);
+        return (Obj("Model", parent, typeof(MeshRenderer)), fragments);
+    }
+
     // A bar with its value text, as the stats and character select boxes show them.
     public static InterfaceBarManager Bar(string name, Transform parent, float maxValue)
     {

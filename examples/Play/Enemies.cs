@@ -23,9 +23,7 @@ public static partial class Scenes
         stats.currrentMana = 30;
         stats.effectScale = Vector3.one;
         stats.effectUIOffsetY = 2.5f;
-        stats.orgEntity = Obj("Model", e.transform, typeof(MeshRenderer));
-        stats.fragment = Obj("Fragments", e.transform, typeof(MeshRenderer));
-        stats.fragment.SetActive(false);
+        (stats.orgEntity, stats.fragment) = Breakable(e.transform);
         stats.debrisTime = 2;
         var turret = e.GetComponent<AITurret>();
         turret.turret = Obj("Turret", e.transform, new Vector3(0, 1.2f, 0));

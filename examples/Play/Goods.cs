@@ -75,9 +75,7 @@ public static partial class Scenes
         barrel.GetComponent<BoxCollider>().center = new Vector3(0, 0.5f, 0);
         var hp = barrel.GetComponent<HpManager>();
         hp.hp = 30;
-        hp.orgEntity = Obj("Model", barrel.transform, typeof(MeshRenderer));
-        hp.fragment = Obj("Fragments", barrel.transform, typeof(MeshRenderer));
-        hp.fragment.SetActive(false);
+        (hp.orgEntity, hp.fragment) = Breakable(barrel.transform);
         hp.debrisTime = 2;
         var bars = barrel.GetComponent<HpBarManager>();
         bars.hpBarObj = Obj("BarPoint", barrel.transform, new Vector3(0, 1.5f, 0));

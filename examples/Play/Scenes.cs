@@ -192,9 +192,7 @@ public static partial class Scenes
         stats.armorRegeCd = 3;
         stats.effectScale = Vector3.one;
         stats.effectUIOffsetY = 2;
-        stats.orgEntity = Obj("Model", p.transform, typeof(MeshRenderer));
-        stats.fragment = Obj("Fragments", p.transform, typeof(MeshRenderer));
-        stats.fragment.SetActive(false);
+        (stats.orgEntity, stats.fragment) = Breakable(p.transform);
         stats.debrisTime = 3;
 
         var init = p.GetComponent<UnitInitStats>();
