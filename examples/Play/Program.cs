@@ -112,7 +112,7 @@ public class Host
             case "map":
                 return Scenes.Map();
             case "list":
-                return string.Join("\n", Engine.Roots().Where(o => arg == "" || o.CompareTag(arg)).Select(Describe));
+                return string.Join("\n", (arg == "" ? Engine.Roots().ToArray() : GameObject.FindGameObjectsWithTag(arg)).Select(Describe));
             case "quit":
                 Done = true;
                 return "";
@@ -238,7 +238,9 @@ public class Host
             s.AppendLine("canvas " + canvas.name + ": " + string.Join(" ", texts));
         }
         Vector3 here = player ? player.transform.position : Camera.main.transform.position;
-        foreach (var go in Engine.Roots().Where(o => !(o.transform is RectTransform) && Vector3.Distance(o.transform.position, here) <= 30))
+        var shown = Engine.Roots().Concat(Engine.Roots().SelectMany(r => r.GetComponentsInChildren<Component>())
+            .Where(c => c is UnitStatsManager || c is HpManager || c is InteractableBasic).Select(c => c.gameObject)).Distinct();
+        foreach (var go in shown.Where(o => !(o.transform is RectTransform) && Vector3.Distance(o.transform.position, here) <= 30))
         {
             s.AppendLine("  " + Describe(go));
         }
