@@ -9,7 +9,14 @@ public class LobbyTests
     [Fact]
     public void CharacterSelectPreviewsAndStartsTheChosenCharacter()
     {
-        var host = Play.Scene("Lobby", "click Begin", "frames 10", "pointat KnightDummy", "frames 1");
+        var host = Play.Scene("Lobby", "click Begin");
+        var shown = Play.Controller.characterSelectShowingObj;
+        for (int i = 1; i <= shown.Length; i++)
+        {
+            Assert.Equal(i, shown.Count(o => o.activeSelf));
+            Play.Run(host, "frames 1");
+        }
+        Play.Run(host, "frames 6", "pointat KnightDummy", "frames 1");
         Assert.Equal("(0.00, 2.00, -4.00)", Play.Controller.cameraStick.transform.position.ToString());
         Assert.Contains("PointedName=\"Knight\"", host.State());
         var music = Play.Controller.main_Camera.GetComponent<AudioSource>();

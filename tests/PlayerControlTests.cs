@@ -163,7 +163,8 @@ public class PlayerControlTests
         Assert.Equal(0, Vector3.Angle(camera, cameraController.camOffset), 1);
 
         Vector3 at = Play.Player.transform.position;
-        Play.Run(host, "spawn Explosion " + at.x + " 10 " + at.z, "frames 1");
+        Play.Run(host, "spawn Crate " + at.x + " 9 " + (at.z + 1), "spawn Explosion " + at.x + " 10 " + at.z, "frames 1");
+        Assert.True(Engine.Find("Crate(Clone)").GetComponent<Rigidbody>().velocity.magnitude > 1);
         var shaken = Enumerable.Range(0, 10).Select(_ => { host.Frames(1); return Play.Controller.main_Camera.transform.localPosition; }).ToList();
         Assert.Contains(shaken, p => p != camera);
         Play.Run(host, "frames 20");

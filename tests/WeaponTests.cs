@@ -42,8 +42,12 @@ public class WeaponTests
     public void GunFiresAtItsRateWhileManaLasts()
     {
         Armed("Pistol");
+        var gun = Play.Player.GetComponentInChildren<GunEntity>();
         Play.Run(host, "hold Mouse0");
-        Aim(50);
+        Aim(1);
+        Assert.True(gun.fireLight.activeSelf);
+        Assert.Equal(-0.1f + gun.gunReturnSpeed * 0.02f, gun.transform.localPosition.z, 3);
+        Aim(49);
         Assert.Equal(200 - 2 * 4, stats.currrentMana);
         Assert.True(Play.Controller.cursorPhysical.activeSelf && Play.Controller.cursorPhysical.GetComponent<WorldUI>().enabled);
         Aim(30);
@@ -107,6 +111,7 @@ public class WeaponTests
         Assert.Equal(0, Count("LaserBeam(Clone)"));
         Aim(10);
         Assert.Equal(1, Count("LaserBeam(Clone)"));
+        Assert.Equal(4, Engine.Named("LaserSpark(Clone)").Count(s => s.transform.parent == Engine.Find("LaserBeam(Clone)").transform));
         Assert.True(smoke.isPlaying);
         Aim(10);
         Assert.Equal(50, TroopsHp);
