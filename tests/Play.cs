@@ -6,9 +6,11 @@ using Xunit;
 // Drives the host as a user would: typed commands on a fresh game.
 static class Play
 {
+    // A fresh game on that scene, with the same random numbers whatever ran before.
     public static Host Scene(string scene, params string[] commands)
     {
         var host = new Host();
+        Random.InitState(1);
         host.Play(scene);
         Run(host, commands);
         return host;
