@@ -60,6 +60,24 @@ public class WeaponTests
         Assert.Equal(hp, TroopsHp);
     }
 
+    [Theory]
+    [InlineData(UnitStatsManager.BuffType.none)]
+    [InlineData(UnitStatsManager.BuffType.burning)]
+    public void CriticalHitsDealCriticalDamageOrCarryABuff(UnitStatsManager.BuffType buff)
+    {
+        Armed("Pistol");
+        var gun = Play.Player.GetComponentInChildren<ItemBasicGun>();
+        gun.criticalChanceBasic = 1;
+        gun.buffType = buff;
+        Play.Run(host, "press Mouse0");
+        Aim(1);
+        var bullet = Engine.Find("Bullet(Clone)").GetComponent<ProjectileBullet>();
+        Assert.True(bullet.isCritical);
+        Assert.Equal(buff == UnitStatsManager.BuffType.none ? gun.criticalDamage : gun.damage, bullet.damage);
+        Aim(20);
+        Assert.Equal(buff == UnitStatsManager.BuffType.burning, troops.Any(t => t.GetComponentInChildren<BuffBurning>() != null));
+    }
+
     [Fact]
     public void ShotgunFiresItsFragments()
     {
