@@ -294,6 +294,24 @@ public class UnitTests
     }
 
     [Fact]
+    public void ShopGoodsChargeBlueAndMaxHp()
+    {
+        var host = Play.Knight("spawn TalentMaxHp", "spawn TalentMaxArmor 0 0.3 3", "frames 1");
+        var hpTalent = Engine.Find("TalentMaxHp(Clone)").GetComponent<InteractableGrabbing>();
+        var armorTalent = Engine.Find("TalentMaxArmor(Clone)").GetComponent<InteractableGrabbing>();
+        hpTalent.isShopping = armorTalent.isShopping = true;
+        hpTalent.Interact(Play.Player, InteractTypes.E);
+        Assert.Equal(100, Stats.maxHp);
+        Stats.BlueIncome(60);
+        hpTalent.Interact(Play.Player, InteractTypes.E);
+        Assert.Equal(104, Stats.maxHp);
+        Assert.Equal(10, Stats.blueCoin);
+        armorTalent.Interact(Play.Player, InteractTypes.E);
+        Assert.Equal(94, Stats.maxHp);
+        Assert.Equal(6, Stats.maxArmor);
+    }
+
+    [Fact]
     public void DestructibleTakesHurtShowsItsBarAndBreaks()
     {
         var host = Play.Knight("spawn Barrel", "frames 1");
