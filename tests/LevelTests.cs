@@ -8,7 +8,7 @@ public class LevelTests
 {
     static List<T> Roots<T>() => Engine.Roots().Select(o => o.GetComponent<T>()).Where(x => x != null).ToList();
 
-    static LevelBasicRoom Room(string name) => Roots<LevelBasicRoom>().First(r => r.name == name + "(Clone)");
+    static LevelBasicRoom Room(string name) => Roots<LevelBasicRoom>().OrderBy(r => r.transform.position.magnitude).First(r => r.name == name + "(Clone)");
 
     // The player steps into a room, as walking through its route would bring it there.
     static void Enter(Host host, LevelBasic room)
@@ -89,6 +89,16 @@ public class LevelTests
         Assert.Equal(room.gateOpenHeight, room.gateWest.transform.localScale.y, 3);
         Assert.Equal(!room.routeWest, room.gateWestColi.activeSelf);
         Assert.Equal(!room.routeNorth, room.gateNorthColi.activeSelf);
+    }
+
+    [Fact]
+    public void WalkingIntoAnEnemyRoomShutsItsGatesBehindThePlayer()
+    {
+        var host = Play.Scene("Level1", "seed 2", "frames 100", "mouse 90 0", "frames 1", "hold W", "frames 300", "release W");
+        var room = Roots<LevelEnemyRoom>().Single(r => r.transform.position == new Vector3(36, 0, 0));
+        Assert.True(room.routeWest);
+        Assert.True(room.isPlayerInside && room.gateWestColi.activeSelf);
+        Assert.True(Play.Player.transform.position.x > room.gateWestColi.transform.position.x + 0.5f);
     }
 
     [Fact]

@@ -113,18 +113,21 @@ public static partial class Scenes
         frame.levelText = Label("LevelText", frame.transform);
     }
 
-    // A room or route: its own trigger volume on "TransparentFX", which the aiming, laser, camera and AI casts
-    // leave out, floor and wall colliders, and the decorations.
+    // A room or route: a kinematic body whose colliders are its own, with the trigger volume "Trig" a little
+    // inside the walls (so a player is in before its gates close) on "TransparentFX", which the aiming, laser,
+    // camera and AI casts leave out; floor and wall colliders; and the decorations.
     static T Level<T>(string name) where T : LevelBasic
     {
-        var go = Prefab(name, typeof(BoxCollider), typeof(T));
-        go.layer = LayerMask.NameToLayer("TransparentFX");
-        var trig = go.GetComponent<BoxCollider>();
+        var go = Prefab(name, typeof(Rigidbody), typeof(T));
+        go.GetComponent<Rigidbody>().isKinematic = true;
+        var level = go.GetComponent<T>();
+        level.trig = Obj("Trig", go.transform, typeof(BoxCollider));
+        level.trig.layer = LayerMask.NameToLayer("TransparentFX");
+        level.trig.transform.localScale = new Vector3(0.8f, 1, 0.8f);
+        var trig = level.trig.GetComponent<BoxCollider>();
         trig.isTrigger = true;
         trig.center = new Vector3(0, 2, 0);
         trig.size = new Vector3(1, 4, 1);
-        var level = go.GetComponent<T>();
-        level.trig = go;
         level.miniIcon = Prefab(name + "Icon", typeof(RectTransform), typeof(Image));
         level.colis = Obj("Colis", go.transform);
         level.decorates = Obj("Decorates", go.transform);

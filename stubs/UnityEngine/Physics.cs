@@ -184,12 +184,14 @@ namespace UnityEngine
             public Collider c;
             public Rigidbody body;
             public Bounds b;
+            public bool moves;
         }
 
         // One fixed step: bodies fall and move, are pushed out of solid colliders, then the messages go out.
         internal static void Simulate()
         {
             var shapes = Engine.Live<Collider>(Engine.colliders).Select(c => new Shape { c = c, body = c.attachedRigidbody, b = c.WorldBounds() }).ToList();
+            foreach (var x in shapes) x.moves = x.body != null && !x.body.isKinematic;
             var solid = shapes.Where(x => !x.c.isTrigger).ToList();
             var newContacts = new HashSet<(Collider, Collider)>();
             foreach (var body in Engine.Live<Rigidbody>(Engine.bodies))
@@ -197,27 +199,26 @@ namespace UnityEngine
                 if (body.isKinematic) continue;
                 if (body.useGravity) body.velocity += gravity * Time.fixedDeltaTime;
                 body.transform.position += body.velocity * Time.fixedDeltaTime;
-                var own = solid.Where(x => x.body == body).Select(x => x.c).ToList();
+                var own = solid.Where(x => ReferenceEquals(x.body, body)).ToList();
                 for (int pass = 0; pass < 2; pass++)
                 {
                     foreach (var a in own)
                     {
-                        Bounds ba = a.WorldBounds();
+                        a.b = a.c.WorldBounds();
                         foreach (var other in solid)
                         {
-                            if (other.body == body || Ignored(a.gameObject.layer, other.c.gameObject.layer)) continue;
-                            Bounds bb = other.body == null ? other.b : other.c.WorldBounds();
-                            if (!Overlaps(ba, bb)) continue;
-                            Vector3 push = Separation(ba, bb), n = push.normalized;
+                            if (!Overlaps(a.b, other.b) || ReferenceEquals(other.body, body) || Ignored(a.c.gameObject.layer, other.c.gameObject.layer)) continue;
+                            Vector3 push = Separation(a.b, other.b), n = push.normalized;
                             body.transform.position += push;
-                            ba = a.WorldBounds();
+                            a.b = a.c.WorldBounds();
                             float into = Vector3.Dot(body.velocity, n);
                             if (into < 0) body.velocity -= n * into;
                             if (n.y > 0.5f) Rub(body);
-                            newContacts.Add((a, other.c));
+                            newContacts.Add((a.c, other.c));
                         }
                     }
                 }
+                foreach (var a in own) a.b = a.c.WorldBounds();
             }
             foreach (var pair in newContacts.Where(p => !contacts.Contains(p)).ToList())
             {
@@ -225,7 +226,7 @@ namespace UnityEngine
                 Send(pair.Item2, "OnCollisionEnter", new Collision { gameObject = pair.Item1.gameObject, collider = pair.Item1 });
             }
             contacts = newContacts;
-            foreach (var x in shapes.Where(x => x.body != null)) x.b = x.c.WorldBounds();
+            foreach (var x in shapes.Where(x => x.moves)) x.b = x.c.WorldBounds();
             UpdateTriggers(shapes);
         }
 
@@ -244,9 +245,9 @@ namespace UnityEngine
             {
                 foreach (var o in shapes)
                 {
-                    if (o.c == t.c || (o.body != null && o.body == t.body) || (o.c.isTrigger && now.Contains((o.c, t.c)))) continue;
-                    if (t.body == null && o.body == null && !(t.c is CharacterController) && !(o.c is CharacterController)) continue;
-                    if (Ignored(t.c.gameObject.layer, o.c.gameObject.layer) || !Overlaps(t.b, o.b)) continue;
+                    if (!Overlaps(t.b, o.b) || ReferenceEquals(o, t) || (o.body is object && ReferenceEquals(o.body, t.body))) continue;
+                    if (t.body is null && o.body is null && !(t.c is CharacterController) && !(o.c is CharacterController)) continue;
+                    if (Ignored(t.c.gameObject.layer, o.c.gameObject.layer) || (o.c.isTrigger && now.Contains((o.c, t.c)))) continue;
                     now.Add((t.c, o.c));
                 }
             }
