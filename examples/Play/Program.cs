@@ -232,13 +232,14 @@ public class Host
             s.AppendLine("skill: " + skill.skillNameText.text + " cd " + skill.skillBar.GetComponent<InterfaceBarManager>().stat.text +
                 (skill.skillImage.activeSelf ? " ready" : "") + " knights " + skill.skillMultiText.text);
         }
-        foreach (var canvas in Engine.Roots().Where(o => o.GetComponent<Canvas>() != null))
+        var roots = Engine.Roots().ToList();
+        foreach (var canvas in roots.Where(o => o.GetComponent<Canvas>() != null))
         {
             var texts = canvas.GetComponentsInChildren<Text>().Where(t => t.enabled && t.text.Length > 0).Select(t => t.name + "=\"" + t.text + "\"");
             s.AppendLine("canvas " + canvas.name + ": " + string.Join(" ", texts));
         }
         Vector3 here = player ? player.transform.position : Camera.main.transform.position;
-        var shown = Engine.Roots().Concat(Engine.Roots().SelectMany(r => r.GetComponentsInChildren<Component>())
+        var shown = roots.Concat(roots.SelectMany(r => r.GetComponentsInChildren<Component>())
             .Where(c => c is UnitStatsManager || c is HpManager || c is InteractableBasic).Select(c => c.gameObject)).Distinct();
         foreach (var go in shown.Where(o => !(o.transform is RectTransform) && Vector3.Distance(o.transform.position, here) <= 30))
         {
