@@ -46,6 +46,10 @@ public class EnemyTests
         Assert.True(ai.transform.position.z < 2.5f);
         Assert.True(ai.isMelee);
         Assert.True(PlayerHealth <= 105 - 8);
+
+        Play.Player.transform.position += new Vector3(0, 0, -6);
+        Play.Run(host, "frames 150");
+        Assert.True(Vector3.Distance(ai.transform.position, Play.Player.transform.position) < 2.5f);
     }
 
     [Fact]

@@ -11,18 +11,21 @@ public class MenuTests
     [Fact]
     public void EscPausesAndResumesAndNothingMovesMeanwhile()
     {
-        var host = Play.Knight("press Escape", "frames 20");
+        var host = Play.Knight("hold Mouse1", "hold Mouse0", "frames 20", "press Escape", "frames 20");
         Assert.Contains("scene: Lobby (paused)", host.State());
         Assert.Contains("canvas PauseCanvas: PauseTitle=\"Paused\"", host.State());
         Assert.Equal(CursorLockMode.None, Cursor.lockState);
         Vector3 at = Play.Player.transform.position;
-        Play.Run(host, "hold W", "hold Mouse0", "frames 30", "release W", "release Mouse0");
+        int mana = Stats.currrentMana;
+        Assert.True(mana < 200);
+        Play.Run(host, "hold W", "frames 30", "release W", "release Mouse0", "release Mouse1", "frames 1");
         Assert.Equal(at.ToString(), Play.Player.transform.position.ToString());
-        Assert.Equal(200, Stats.currrentMana);
+        Assert.Equal(mana, Stats.currrentMana);
 
-        Play.Run(host, "press Escape", "frames 20");
+        Play.Run(host, "press Escape", "frames 50");
         Assert.DoesNotContain("paused", host.State());
         Assert.Equal(CursorLockMode.Locked, Cursor.lockState);
+        Assert.Equal(mana, Stats.currrentMana);
 
         Play.Run(host, "press Escape", "frames 20", "click Resume", "frames 20");
         Assert.DoesNotContain("paused", host.State());
@@ -91,6 +94,26 @@ public class MenuTests
         Play.Run(host, "frames 20");
         Assert.Equal(1, logo.color.a, 2);
         Assert.True(help.enabled);
+    }
+
+    [Fact]
+    public void WebsiteHandsItsAddressToTheSystemsOpener()
+    {
+        string bin = System.IO.Directory.CreateTempSubdirectory().FullName, opened = System.IO.Path.Combine(bin, "opened");
+        System.IO.File.WriteAllText(System.IO.Path.Combine(bin, "xdg-open"), "#!/bin/sh\necho \"$1\" > " + opened + "\n");
+        System.IO.File.SetUnixFileMode(System.IO.Path.Combine(bin, "xdg-open"), (System.IO.UnixFileMode)0x1ed);
+        string path = System.Environment.GetEnvironmentVariable("PATH");
+        System.Environment.SetEnvironmentVariable("PATH", bin + ":" + path);
+        try
+        {
+            Play.Scene("Lobby", "click Website");
+            for (int i = 0; i < 50 && !System.IO.File.Exists(opened); i++) System.Threading.Thread.Sleep(100);
+            Assert.Equal("https://example.com\n", System.IO.File.ReadAllText(opened));
+        }
+        finally
+        {
+            System.Environment.SetEnvironmentVariable("PATH", path);
+        }
     }
 
     [Fact]

@@ -320,7 +320,7 @@ public class UnitTests
         Assert.False(bar.hpBarSolid.activeSelf);
         barrel.Hurt(10, barrel.transform.position);
         Assert.InRange(barrel.hp, 30 - 12, 30 - 8);
-        Assert.NotEmpty(DamageNumbers);
+        Assert.Equal((30 - barrel.hp).ToString(), Assert.Single(DamageNumbers).text);
         Play.Run(host, "frames 1");
         Assert.True(bar.hpBarSolid.activeSelf);
         barrel.Heal(100, barrel.transform.position);

@@ -113,17 +113,19 @@ public static partial class Scenes
         frame.levelText = Label("LevelText", frame.transform);
     }
 
-    // A room or route: a kinematic body whose colliders are its own, with the trigger volume "Trig" a little
-    // inside the walls (so a player is in before its gates close) on "TransparentFX", which the aiming, laser,
-    // camera and AI casts leave out; floor and wall colliders; and the decorations.
+    // A room or route: a kinematic body whose colliders are its own, with the trigger volume "Trig" on
+    // "Ignore Raycast", which the interact ray leaves out; floor and wall colliders; and the decorations.
+    // Trig is 0.91 of the room: for rooms 10 to 28 wide its edge lies 0.45 to 1.26 inside the wall line, so a
+    // player (radius 0.4) touching a wall (0.9 in) is inside, and one walking in has crossed the wall line
+    // when the gates close, which push him in.
     static T Level<T>(string name) where T : LevelBasic
     {
         var go = Prefab(name, typeof(Rigidbody), typeof(T));
         go.GetComponent<Rigidbody>().isKinematic = true;
         var level = go.GetComponent<T>();
         level.trig = Obj("Trig", go.transform, typeof(BoxCollider));
-        level.trig.layer = LayerMask.NameToLayer("TransparentFX");
-        level.trig.transform.localScale = new Vector3(0.8f, 1, 0.8f);
+        level.trig.layer = LayerMask.NameToLayer("Ignore Raycast");
+        level.trig.transform.localScale = new Vector3(0.91f, 1, 0.91f);
         var trig = level.trig.GetComponent<BoxCollider>();
         trig.isTrigger = true;
         trig.center = new Vector3(0, 2, 0);

@@ -50,7 +50,7 @@ public static partial class Scenes
         ex.deathDelayTime = 0.2f;
         ex.explosionRadius = radius;
         ex.explosionForce = 300;
-        ex.explosionDuration = 0.3f;
+        ex.explosionDuration = 0.03f; // one push: coins and orbs land within reach
         ex.trumbleIntensity = 0.2f;
         ex.trumbleDuration = 0.3f;
         ex.forceTags = new[] { "Untagged", "Interactable" };
@@ -98,13 +98,13 @@ public static partial class Scenes
 
         var model = Prefab(name + "Model", typeof(GunEntity));
         var gun = model.GetComponent<GunEntity>();
-        gun.shootObj = Obj("Muzzle", model.transform, new Vector3(0.3f, 1.3f, 0.8f));
-        gun.fireLight = Obj("FireLight", model.transform, new Vector3(0.3f, 1.3f, 0.9f), typeof(Light));
+        gun.shootObj = Obj("Muzzle", model.transform, new Vector3(0, 0, 0.2f));
+        gun.fireLight = Obj("FireLight", model.transform, new Vector3(0, 0, 0.25f), typeof(Light));
         gun.fireLight.SetActive(false);
         gun.obj1 = new GameObject[parts.Length];
         for (int i = 0; i < parts.Length; i++)
         {
-            gun.obj1[i] = Obj(parts[i], model.transform, new Vector3(0.3f, 1.3f, 0.6f), typeof(MeshRenderer));
+            gun.obj1[i] = Obj(parts[i], model.transform, new Vector3(0, 0, 0.1f), typeof(MeshRenderer));
         }
 
         var item = pickup.GetComponent<T>();
@@ -148,7 +148,7 @@ public static partial class Scenes
         nuke.damage = 80;
         nuke.explosionEffect = Explosion("NukeExplosion", 8).gameObject;
         nuke.explosionRadius = 8;
-        nuke.explosionForce = 800;
+        nuke.explosionForce = 300;
         var target = Prefab("NukeTarget", typeof(Rigidbody), typeof(BoxCollider), typeof(ProjectileNukeTarget), typeof(MeshRenderer)).GetComponent<ProjectileNukeTarget>();
         target.gameObject.layer = bullet.gameObject.layer;
         target.GetComponent<BoxCollider>().size = new Vector3(0.2f, 0.05f, 0.2f);
@@ -172,10 +172,13 @@ public static partial class Scenes
         var shotgun = Gun<ItemShotgun>("Shotgun", GrabbingQuality.Green, 6, 30, pellet.gameObject, 1.5f, 4);
         shotgun.fragCount = 5;
         shotgun.errorRadius = 0.1f;
+        shotgun.buffType = UnitStatsManager.BuffType.burning;
         var charger = Gun<ItemCharging>("ChargeGun", GrabbingQuality.Green, 8, 30, bullet.gameObject, 2, 20);
         charger.chargingDuration = 1;
+        charger.buffType = UnitStatsManager.BuffType.poisonous;
         var railgun = Gun<ItemRailgun>("Railgun", GrabbingQuality.Blue, 12, 40, slug.gameObject, 1, 40, "Ball");
         railgun.chargingDuration = 1.5f;
+        railgun.buffType = UnitStatsManager.BuffType.freezing;
         var laserGun = Gun<ItemLaserGun>("LaserGun", GrabbingQuality.Purple, 10, 40, beam.gameObject, 2, 15, "Sphere", "Smoke");
         laserGun.warmUpRate = 2;
         laserGun.itemEntity.GetComponent<GunEntity>().obj1[1].AddComponent<ParticleSystem>();
@@ -183,6 +186,7 @@ public static partial class Scenes
         minigun.warmUpRate = 1;
         minigun.rotationSpeed = 720;
         minigun.errorRadius = 0.05f;
+        minigun.buffType = UnitStatsManager.BuffType.stunning;
         var nukeLauncher = Gun<ItemNuke>("NukeLauncher", GrabbingQuality.Orange, 50, 60, target.gameObject, 0.3f, 80);
         nukeLauncher.shootSpeed = 12;
         var rpg = Item<ItemRPG>("RPG", GrabbingQuality.Purple, 0, 40);

@@ -111,6 +111,9 @@ public class Host
                 return State();
             case "map":
                 return Scenes.Map();
+            case "show":
+                var shown = Find(arg);
+                return shown == null ? "no such object: " + arg : Show(shown);
             case "list":
                 return string.Join("\n", (arg == "" ? Engine.Roots().ToArray() : GameObject.FindGameObjectsWithTag(arg)).Select(Describe));
             case "quit":
@@ -196,6 +199,24 @@ public class Host
         if (hp != null) text += " HP " + hp.hp;
         return text;
     }
+
+    // What the screen shows of one object: its pose and, where present, its light, text, image and renderer.
+    static string Show(GameObject go)
+    {
+        var t = go.transform;
+        string text = go.name + " " + t.position + " rotation " + t.eulerAngles + " scale " + t.localScale;
+        var light = go.GetComponent<Light>();
+        if (light != null) text += " light range " + Round(light.range) + " intensity " + Round(light.intensity);
+        var label = go.GetComponent<Text>();
+        if (label != null) text += " text \"" + label.text + "\" " + label.color + " size " + label.fontSize;
+        var image = go.GetComponent<Image>();
+        if (image != null) text += " image " + image.color;
+        var renderer = go.GetComponent<Renderer>();
+        if (renderer != null) text += " renderer " + (renderer.enabled ? "on" : "off");
+        return text;
+    }
+
+    static string Round(float f) => f.ToString("0.##", CultureInfo.InvariantCulture);
 
     static string TextOf(GameObject go) => go ? go.GetComponent<Text>().text : "";
 

@@ -6,8 +6,8 @@ using UnityEngine.UI;
 
 public static partial class Scenes
 {
-    // The scenes by name, and the layer collision matrix of the project settings: a side's projectiles pass
-    // through that side and through the trigger volumes of rooms and pickups.
+    // The scenes by name, and the physics settings of the project: queries hit triggers only when asked, and
+    // a side's projectiles pass through that side and through the trigger volumes of rooms and pickups.
     public static readonly string[] names = { "Lobby", "Level1", "City" };
 
     public static void Register()
@@ -15,10 +15,11 @@ public static partial class Scenes
         SceneManager.Register(names[0], Lobby);
         SceneManager.Register(names[1], Level1);
         SceneManager.Register(names[2], City);
+        Physics.queriesHitTriggers = false;
         int friendly = LayerMask.NameToLayer("Friendly Projectile"), enemy = LayerMask.NameToLayer("Enemy Projectile");
-        int rooms = LayerMask.NameToLayer("TransparentFX"), magnets = LayerMask.NameToLayer("Ignore Raycast");
-        foreach (var layer in new[] { LayerMask.NameToLayer("TPP Only"), friendly, rooms, magnets }) Physics.IgnoreLayerCollision(friendly, layer);
-        foreach (var layer in new[] { LayerMask.NameToLayer("Enemy Layer"), enemy, rooms, magnets }) Physics.IgnoreLayerCollision(enemy, layer);
+        int volumes = LayerMask.NameToLayer("Ignore Raycast");
+        foreach (var layer in new[] { LayerMask.NameToLayer("TPP Only"), friendly, volumes }) Physics.IgnoreLayerCollision(friendly, layer);
+        foreach (var layer in new[] { LayerMask.NameToLayer("Enemy Layer"), enemy, volumes }) Physics.IgnoreLayerCollision(enemy, layer);
     }
 
     static GameControllerScript Common()
@@ -203,15 +204,16 @@ public static partial class Scenes
         init.criticalChance = crit;
         init.initWeapon = weapon;
 
-        var items = p.GetComponent<PlayerItemController>();
-        items.owner = p;
-        items.itemCount = 10;
-        items.itemThrowSpeed = 3;
-
         var control = p.GetComponent<Player_Controller2>();
         control.mouseSensitivity = 1;
         control.cameraCenterObj = Obj("CameraCenter", p.transform, new Vector3(0, 1.6f, 0));
         control.weaponSlot = Obj("WeaponSlot", p.transform, new Vector3(0.3f, 1.2f, 0.3f));
+
+        // The hand: items in use are held in the weapon slot, which tilts with the camera.
+        var items = p.GetComponent<PlayerItemController>();
+        items.owner = control.weaponSlot;
+        items.itemCount = 10;
+        items.itemThrowSpeed = 3;
         var move = p.GetComponent<Player_MovementCC2>();
         move.moveSpeed = 5;
         move.jumpPower = 5;

@@ -367,7 +367,7 @@ namespace UnityEngine
             Console.Error.WriteLine("Error: " + message);
         }
 
-        public static void DrawRay(Vector3 start, Vector3 dir, Color color) { Console.Error.WriteLine("Ray " + start + " " + dir); }
+        public static void DrawRay(Vector3 start, Vector3 dir, Color color) { }
     }
 
     [Serializable]

@@ -66,6 +66,7 @@ namespace UnityEngine
 
         public void Move(Vector3 motion)
         {
+            if (!enabled) return;
             transform.position += motion;
             isGrounded = false;
             velocity = motion / Time.deltaTime;
@@ -143,6 +144,7 @@ namespace UnityEngine
     {
         static readonly Vector3 gravity = new Vector3(0, -9.81f, 0);
         static readonly bool[,] ignored = new bool[32, 32];
+        public static bool queriesHitTriggers = true;
         static HashSet<(Collider, Collider)> triggers = new HashSet<(Collider, Collider)>();
         static HashSet<(Collider, Collider)> contacts = new HashSet<(Collider, Collider)>();
 
@@ -280,7 +282,7 @@ namespace UnityEngine
         }
 
         static IEnumerable<Collider> Queried(int layerMask, QueryTriggerInteraction query) =>
-            Engine.Live<Collider>(Engine.colliders).Where(c => (layerMask & (1 << c.gameObject.layer)) != 0 && !(c.isTrigger && query == QueryTriggerInteraction.Ignore));
+            Engine.Live<Collider>(Engine.colliders).Where(c => (layerMask & (1 << c.gameObject.layer)) != 0 && !(c.isTrigger && (query == QueryTriggerInteraction.Ignore || query == QueryTriggerInteraction.UseGlobal && !queriesHitTriggers)));
 
         static bool Contains(Bounds b, Vector3 p) =>
             p.x > b.min.x && p.x < b.max.x && p.y > b.min.y && p.y < b.max.y && p.z > b.min.z && p.z < b.max.z;

@@ -76,6 +76,7 @@ public class AITroopMelee : AIBasicTroop
             return;
         }
 
+        isMelee = false;
         Collider [] targets = Physics.OverlapBox(meleeHitBox.transform.position,  meleeHitBox.transform.lossyScale/2, transform.rotation);
         List<GameObject> damageObjLists = new List<GameObject> ();
         foreach (var target in targets) {

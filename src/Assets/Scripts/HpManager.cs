@@ -60,6 +60,7 @@ public class HpManager : MonoBehaviour
         Canvas ui = jq.GetComponent<GameControllerScript>().ingameInterface;
         GameObject tx = Instantiate(txGene, textPos, Quaternion.Euler(Vector3.zero), ui.transform);
         DamageTextScript textScr = tx.GetComponent<DamageTextScript>();
+        textScr.SetDamage(damage, UnitStatsManager.DamageType.hp, false);
         tx.GetComponent<WorldUI>().worldPos = hitPos;
     }
 

@@ -282,6 +282,13 @@ public class PlayerItemController : MonoBehaviour
     //响应输入，使用物体
     void ControlItem()
     {
+        if (Input.GetMouseButtonUp(0) || controllerScript.isPaused)
+        {//停止使用道具
+            if (items[itemPtr] != null)
+            {
+                items[itemPtr].StopUse();
+            }
+        }
         if(controllerScript.isPaused)
         {
             return;
@@ -289,15 +296,6 @@ public class PlayerItemController : MonoBehaviour
         if (Input.GetMouseButtonDown(0) && items[itemPtr] != null)
         {//使用道具
             items[itemPtr].Use();
-        }
-
-
-        if (Input.GetMouseButtonUp(0) || controllerScript.isPaused)
-        {//停止使用道具
-            if (items[itemPtr] != null)
-            {
-                items[itemPtr].StopUse();
-            }
         }
     }
     //响应输入，切换物体

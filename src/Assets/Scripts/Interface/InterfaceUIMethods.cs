@@ -59,7 +59,7 @@ public class InterfaceUIMethods : MonoBehaviour
 
     public void OpenBrowser(string address)
     {
-        System.Diagnostics.Process.Start(address);
+        System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo(address) { UseShellExecute = true });
     }
 
     public void ChangeCanvas()
