@@ -99,20 +99,53 @@ public class LevelTests
         Assert.True(room.routeWest);
         Assert.True(room.isPlayerInside && room.gateWestColi.activeSelf);
         Assert.True(Play.Player.transform.position.x > room.gateWestColi.transform.position.x + 0.5f);
+
+        // Against the east wall the player is still in the room, and its troops fight on.
+        Play.Player.transform.position = new Vector3(room.gateEastColi.transform.position.x - 3, 0, 2);
+        Play.Run(host, "hold W", "frames 40", "release W", "frames 30");
+        Assert.Equal(room.gateEastColi.transform.position.x - 0.9f, Play.Player.transform.position.x, 2);
+        Assert.True(room.isPlayerInside);
+        Assert.Contains(room.currentEnemies, e => e.GetComponent<AIBasicTroop>().targetObj == Play.Player);
+    }
+
+    // The player stands that far from the object, toward its room's centre, and aims at it (renamed, as what the
+    // player carries may bear the same name).
+    static void AimFrom(Host host, InteractableBasic target, float distance)
+    {
+        Vector3 at = target.transform.position, centre = target.GetComponentInParent<LevelBasic>().transform.position;
+        Play.Player.transform.position = new Vector3(at.x, 0, at.z) + new Vector3(centre.x - at.x, 0, centre.z - at.z).normalized * distance;
+        string name = target.name;
+        target.name = "Aimed";
+        Play.Run(host, "frames 1", "face Aimed", "frames 1", "face Aimed", "frames 1");
+        target.name = name;
     }
 
     [Fact]
     public void ShopTablesOfferPricedGoods()
     {
-        Play.Scene("Level1", "seed 5", "frames 100");
+        var host = Play.Scene("Level1", "seed 5", "frames 100");
         var tables = Room("ShopRoom").colis.GetComponentsInChildren<ShopTable>();
         Assert.NotEmpty(tables);
+        var stats = Play.Player.GetComponent<UnitStatsManager>();
+        stats.GoldIncome(500);
+        stats.BlueIncome(500);
         foreach (var table in tables)
         {
             var good = table.GetComponentsInChildren<InteractableBasic>().Single();
             Assert.True(good.isShopping);
             Assert.True(good.price > 0 || good.priceBlue > 0 || good.priceHp > 0);
+            AimFrom(host, good, 3);
+            Assert.Contains("identify: \"" + good.identifyingName + "\"", host.State());
+            Assert.Contains((good.price > 0 ? good.price.ToString() : "") + "\" blue: \"" + (good.priceBlue > 0 ? good.priceBlue.ToString() : ""), host.State());
+            int wealth = stats.goldCoin + stats.blueCoin + stats.maxHp;
+            Play.Run(host, "press E", "frames 1");
+            Assert.Equal(wealth - good.price - good.priceBlue - good.priceHp, stats.goldCoin + stats.blueCoin + stats.maxHp);
         }
+
+        var chest = Room("ChestRoom").colis.GetComponentInChildren<InteractableChest>();
+        AimFrom(host, chest, 2);
+        Play.Run(host, "press E", "frames 40");
+        Assert.True(chest.isOpened);
     }
 
     [Fact]

@@ -43,6 +43,10 @@ public class WeaponTests
     {
         Armed("Pistol");
         var gun = Play.Player.GetComponentInChildren<GunEntity>();
+        // A mana orb lying ahead: its magnet does not stop the aim.
+        Transform cam = Play.Controller.main_Camera.transform;
+        Vector3 ahead = cam.position + cam.forward * 6;
+        Object.Instantiate(Scenes.prefabs["ManaOrb"], new Vector3(ahead.x, 0.2f, ahead.z), Quaternion.identity).GetComponent<InteractableManaOrb>().enabled = false;
         Play.Run(host, "hold Mouse0");
         Aim(1);
         Assert.True(gun.fireLight.activeSelf);
@@ -175,6 +179,15 @@ public class WeaponTests
         Assert.Equal(200, stats.currrentMana);
         Aim(30);
         Assert.Equal(40, TroopsHp);
+
+        // The coins the troops drop land within reach and are taken.
+        Aim(20);
+        Play.Run(host, "press Mouse0");
+        Aim(60);
+        Assert.Equal(0, TroopsHp);
+        Play.Run(host, "frames 100");
+        Assert.Empty(Engine.Named("GoldCoin(Clone)"));
+        Assert.True(stats.goldCoin > 0);
     }
 
     [Fact]

@@ -13,7 +13,7 @@ public static partial class Scenes
         grab.identifyingName = name;
         grab.entity = Bobbing(pickup.transform);
         grab.quality = quality;
-        grab.farDistance = 3;
+        grab.farDistance = 3.5f;
         grab.price = price;
         return grab;
     }
@@ -34,7 +34,7 @@ public static partial class Scenes
         chest.GetComponent<BoxCollider>().center = new Vector3(0, 0.5f, 0);
         var script = chest.GetComponent<T>();
         script.identifyingName = name;
-        script.farDistance = 3;
+        script.farDistance = 3.5f;
         script.chestTop = Obj("Lid", chest.transform, new Vector3(0, 1, 0), typeof(MeshRenderer));
         script.chestOpenDuration = 0.5f;
         script.chestOpenAngle = -100;

@@ -93,7 +93,7 @@ public static partial class Scenes
         var grab = pickup.GetComponent<InteractableItemGrabbing>();
         grab.identifyingName = name;
         grab.entity = Bobbing(pickup.transform);
-        grab.farDistance = 3;
+        grab.farDistance = 3.5f;
         grab.price = price;
 
         var model = Prefab(name + "Model", typeof(GunEntity));
