@@ -41,7 +41,7 @@ public class AmbientTests
         Play.Run(host, "frames 75");
         Assert.InRange(glow.range, 2, 6);
 
-        Play.Player.transform.position = new Vector3(0, 0, 100);
+        Play.Player.transform.position = new Vector3(10, 0, -15);
         Play.Run(host, "frames 2");
         Assert.Null(Engine.Find("PortalGlow"));
         Assert.Null(Engine.Find("Swirl"));

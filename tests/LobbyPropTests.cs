@@ -59,6 +59,8 @@ public class LobbyPropTests
         Assert.Null(Engine.Find("Egg(Clone)"));
 
         Stats.BlueIncome(150);
+        var balls = Engine.Find("Eggs").GetComponentsInChildren<Rigidbody>();
+        foreach (var ball in balls) ball.velocity = new Vector3(1, 0, 1);
         Play.Run(host, "press E", "frames 10");
         Assert.Equal(50, Stats.blueCoin);
         Assert.NotNull(Engine.Find("WorkingLights"));
@@ -67,6 +69,8 @@ public class LobbyPropTests
         Play.Run(host, "frames 70");
         Assert.NotNull(Engine.Find("Egg(Clone)"));
         Assert.Null(Engine.Find("WorkingLights"));
+        Vector3 machine = Engine.Find("Lottery").transform.position;
+        Assert.All(balls, ball => Assert.True(Mathf.Abs(ball.transform.position.x - machine.x) < 0.75f && Mathf.Abs(ball.transform.position.z - machine.z) < 0.75f));
     }
 
     [Fact]

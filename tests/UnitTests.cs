@@ -129,8 +129,10 @@ public class UnitTests
     public void PlayerDeathOpensTheDeathCanvasForGood()
     {
         var host = Play.Knight();
-        Stats.Hurt(999, null, Play.Player.transform.position);
+        Vector3 at = Play.Player.transform.position;
+        Stats.Hurt(999, null, at);
         Play.Run(host, "frames 20");
+        Assert.Equal(at, Play.Player.transform.position);
         Assert.Contains("scene: Lobby (paused)", host.State());
         Assert.Contains("canvas DeathCanvas: DeathTitle=\"You died\"", host.State());
         Assert.Equal("Dead", Play.Player.tag);

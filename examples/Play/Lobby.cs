@@ -145,7 +145,12 @@ public static partial class Scenes
         lottery.isShopping = true;
         lottery.priceBlue = 100;
         lottery.entity = lottery.gameObject;
-        Box("LotteryTray", lottery.transform, new Vector3(0, -0.45f, 0), new Vector3(1, 0.1f, 1));
+        Box("LotteryTray", lottery.transform, new Vector3(0, -0.45f, 0), new Vector3(0.9f, 0.1f, 0.9f));
+        // Glass on four sides and above keeps the balls in while it cranks.
+        foreach (var side in new[] { Vector3.left, Vector3.right, Vector3.forward, Vector3.back, Vector3.up })
+        {
+            Box("LotteryGlass", lottery.transform, side * 0.45f, Vector3.one - Vector3.Scale(side, side) * 0.95f);
+        }
         lottery.eggs = Obj("Eggs", lottery.transform);
         for (int i = 0; i < 3; i++)
         {

@@ -31,7 +31,7 @@ public static partial class Scenes
         var c = gc.GetComponent<GameControllerScript>();
         c.bgmRoom = new AudioClip { name = "bgmRoom" };
         c.bgmLevel1 = new AudioClip { name = "bgmLevel1" };
-        c.viewDistance = 60;
+        c.viewDistance = 20;
 
         var stick = Obj("CameraStick", null, typeof(CameraController));
         stick.tag = "CameraStick";
