@@ -99,9 +99,9 @@ public class MenuTests
     [Fact]
     public void WebsiteHandsItsAddressToTheSystemsOpener()
     {
-        string bin = System.IO.Directory.CreateTempSubdirectory().FullName, opened = System.IO.Path.Combine(bin, "opened");
-        System.IO.File.WriteAllText(System.IO.Path.Combine(bin, "xdg-open"), "#!/bin/sh\necho \"$1\" > " + opened + "\n");
-        System.IO.File.SetUnixFileMode(System.IO.Path.Combine(bin, "xdg-open"), (System.IO.UnixFileMode)0x1ed);
+        string bin = System.IO.Directory.CreateTempSubdirectory().FullName, opened = System.IO.Path.Combine(bin, "opened"), opener = System.IO.Path.Combine(bin, "xdg-open");
+        System.IO.File.WriteAllText(opener, "#!/bin/sh\necho \"$1\" > " + opened + "\n");
+        System.IO.File.SetUnixFileMode(opener, (System.IO.UnixFileMode)0x1ed);
         string path = System.Environment.GetEnvironmentVariable("PATH");
         System.Environment.SetEnvironmentVariable("PATH", bin + ":" + path);
         try
