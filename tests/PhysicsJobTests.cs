@@ -1,34 +1,22 @@
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
 // Jobs that rest on the stand-in's physics: overlap queries, ray casts, falling and resting bodies.
 public class PhysicsJobTests
 {
-    static Rigidbody Body(string name, Vector3 position, Vector3 velocity)
-    {
-        var go = new GameObject(name, typeof(Rigidbody), typeof(SphereCollider));
-        go.transform.position = position;
-        var body = go.GetComponent<Rigidbody>();
-        body.useGravity = false;
-        body.velocity = velocity;
-        return body;
-    }
-
     [Fact]
-    public void FrictionAreaSlowsBodiesInsideItsRadiusOnly()
+    public void FrictionAreaSlowsTheGunsBulletWhichLeavesItAtFrictionSpeed()
     {
-        Engine.Reset();
-        var area = new GameObject("Friction", typeof(ProjectileFrictionArea)).GetComponent<ProjectileFrictionArea>();
-        area.lifeTime = 10;
-        area.explosionRadius = 3;
-        area.frictionSpeed = 1;
-        var inside = Body("Inside", new Vector3(1, 0, 0), new Vector3(10, 0, 0));
-        var outside = Body("Outside", new Vector3(10, 0, 0), new Vector3(5, 0, 0));
+        // The area spawned just behind the Knight's muzzle, in the Lobby the host builds with the project's settings.
+        var host = Play.Knight("hold Mouse1", "frames 20", "spawn FrictionArea -0.7 0.7 3.5", "frames 1", "press Mouse0", "frames 2");
+        var area = Engine.Named("FrictionArea(Clone)").Single().transform;
+        var bullet = Engine.Named("Bullet(Clone)").Single().GetComponent<Rigidbody>();
+        Assert.Equal(0.5f, bullet.velocity.magnitude, 3);
 
-        Engine.Frame();
-
-        Assert.Equal(new Vector3(1, 0, 0), inside.velocity);
-        Assert.Equal(new Vector3(5, 0, 0), outside.velocity);
+        Play.Run(host, "frames 80");
+        Assert.True(Vector3.Distance(bullet.transform.position, area.position) > 3.1f);
+        Assert.Equal(0.5f, bullet.velocity.magnitude, 3);
     }
 
     [Theory]

@@ -6,7 +6,7 @@ using UnityEngine.UI;
 
 public static partial class Scenes
 {
-    // The scenes by name, and the physics settings of the project: queries hit triggers only when asked, and
+    // The scenes by name, and the physics settings of the project: casts hit triggers only when asked, and
     // a side's projectiles pass through that side and through the trigger volumes of rooms and pickups.
     public static readonly string[] names = { "Lobby", "Level1", "City" };
 

@@ -144,7 +144,7 @@ namespace UnityEngine
     {
         static readonly Vector3 gravity = new Vector3(0, -9.81f, 0);
         static readonly bool[,] ignored = new bool[32, 32];
-        public static bool queriesHitTriggers = true;
+        public static bool queriesHitTriggers = true; // stand-in: the project setting, taken by ray and sphere casts; overlaps see triggers
         static HashSet<(Collider, Collider)> triggers = new HashSet<(Collider, Collider)>();
         static HashSet<(Collider, Collider)> contacts = new HashSet<(Collider, Collider)>();
 
@@ -281,8 +281,8 @@ namespace UnityEngine
             }
         }
 
-        static IEnumerable<Collider> Queried(int layerMask, QueryTriggerInteraction query) =>
-            Engine.Live<Collider>(Engine.colliders).Where(c => (layerMask & (1 << c.gameObject.layer)) != 0 && !(c.isTrigger && (query == QueryTriggerInteraction.Ignore || query == QueryTriggerInteraction.UseGlobal && !queriesHitTriggers)));
+        static IEnumerable<Collider> Queried(int layerMask, QueryTriggerInteraction query, bool cast = false) =>
+            Engine.Live<Collider>(Engine.colliders).Where(c => (layerMask & (1 << c.gameObject.layer)) != 0 && !(c.isTrigger && (query == QueryTriggerInteraction.Ignore || query == QueryTriggerInteraction.UseGlobal && cast && !queriesHitTriggers)));
 
         static bool Contains(Bounds b, Vector3 p) =>
             p.x > b.min.x && p.x < b.max.x && p.y > b.min.y && p.y < b.max.y && p.z > b.min.z && p.z < b.max.z;
@@ -321,7 +321,7 @@ namespace UnityEngine
             hitInfo = default;
             Vector3 d = direction.normalized;
             bool found = false;
-            foreach (var c in Queried(layerMask, query))
+            foreach (var c in Queried(layerMask, query, true))
             {
                 Bounds b = c.WorldBounds();
                 b.extents += Vector3.one * radius;
