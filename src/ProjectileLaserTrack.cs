@@ -37,11 +37,11 @@ public class ProjectileLaserTrack : ProjectileBasic {
         LayerMask l = ~(0 << LayerMask.NameToLayer("Friendly Projectile"));
         if (isFriendly)
         {
-            l = ~((1 << LayerMask.NameToLayer("TPP Only")) | (1 << LayerMask.NameToLayer("Friendly Projectile")) | (1 << LayerMask.NameToLayer("Friendly Projectile")) | (1 << LayerMask.NameToLayer("TransparentFX")));
+            l = ~((1 << LayerMask.NameToLayer("TPP Only")) | (1 << LayerMask.NameToLayer("Friendly Projectile")) | (1 << LayerMask.NameToLayer("Enemy Projectile")) | (1 << LayerMask.NameToLayer("TransparentFX")));
         }
         else
         {
-            l = ~((1 << LayerMask.NameToLayer("Enemy Layer")) | (1 << LayerMask.NameToLayer("Friendly Projectile")) | (1 << LayerMask.NameToLayer("Friendly Projectile")) | (1 << LayerMask.NameToLayer("TransparentFX")));
+            l = ~((1 << LayerMask.NameToLayer("Enemy Layer")) | (1 << LayerMask.NameToLayer("Friendly Projectile")) | (1 << LayerMask.NameToLayer("Enemy Projectile")) | (1 << LayerMask.NameToLayer("TransparentFX")));
         }
 		
 		var len = maxLength;

@@ -12,9 +12,9 @@ public class AITurret : MonoBehaviour
     void Update()
     {
         Vector3 surfaceCenter = targetPos - turret.transform.position;
-        if (surfaceCenter == Vector3.zero) return ;
         surfaceCenter = surfaceCenter.normalized;
         surfaceCenter = new Vector3 (surfaceCenter.x * axis.x, surfaceCenter.y * axis.y, surfaceCenter.z * axis.z);
+        if (surfaceCenter == Vector3.zero) return ;
 
         Quaternion q = Quaternion.LookRotation(surfaceCenter);
         if (!isLocal) {

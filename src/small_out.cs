@@ -14,7 +14,7 @@ public class SmallOut : MonoBehaviour {
 	void Start ()
 	{
 		orgScale = transform.localScale;
-		deltaScale = orgScale / scaleTime * Time.deltaTime;
+		deltaScale = orgScale / scaleTime * Time.fixedDeltaTime;
 
 		if (lifeTime == 0)
 		{

@@ -22,13 +22,13 @@ public class AmbientTests
     {
         var host = Play.Scene("Lobby", "spawn Pistol 10 0.3 10", "frames 1");
         var entity = Engine.Find("Pistol(Clone)").GetComponent<InteractableItemGrabbing>().entity.transform;
-        Assert.Equal(0.3f, entity.localPosition.y, 1);
-        Play.Run(host, "frames 50");
         Assert.Equal(0, entity.localPosition.y, 1);
-        Play.Run(host, "frames 25");
-        Assert.Equal(0.15f, entity.localPosition.y, 1);
-        Play.Run(host, "frames 25");
+        Play.Run(host, "frames 50");
         Assert.Equal(0.3f, entity.localPosition.y, 1);
+        Play.Run(host, "frames 25");
+        Assert.Equal(0.15f, entity.localPosition.y, 0.02f);
+        Play.Run(host, "frames 25");
+        Assert.Equal(0, entity.localPosition.y, 1);
     }
 
     [Fact]

@@ -33,19 +33,33 @@ public class CityTests
         AssertCity(-300, -100, 8);
     }
 
+    // A copy of the ring generator with a city of its centre alone on a 5 x 5 grid spreads the weights evenly up to
+    // the grid's edges, and no further, the heaviest node where it stands.
+    static void AssertWithinTheGrid<T>(Host host, string generator) where T : Component
+    {
+        dynamic small = Object.Instantiate(Engine.Find(generator), new Vector3(400, 0, 0), Quaternion.identity).GetComponent<T>();
+        small.cityRadius = 3;
+        small.ringCount = 0;
+        Play.Run(host, "frames 1");
+        Assert.Equal(new[] { 8, 8, 4, 1 }, new[] { "Node1", "Node2", "Node3", "Node4" }.Select(n => Placed(n + "(Clone)", 300, 500).Count));
+        Assert.Equal(new Vector3(400, 0, 0), Placed("Node4(Clone)", 300, 500)[0].position);
+    }
+
     [Fact]
     public void RingCityPlacesNodesMassesAndRoads()
     {
-        Play.Scene("City", "seed 3", "frames 1");
+        var host = Play.Scene("City", "seed 3", "frames 1");
         AssertCity(-100, 100, 8);
         Assert.NotEmpty(Placed("Road(Clone)", -100, 100));
+        AssertWithinTheGrid<CityFormTest2>(host, "CityRing");
     }
 
     [Fact]
     public void ThirdCityIsBuiltTheSameWay()
     {
-        Play.Scene("City", "seed 3", "frames 1");
+        var host = Play.Scene("City", "seed 3", "frames 1");
         AssertCity(100, 300, 8);
         Assert.NotEmpty(Placed("Road(Clone)", 100, 300));
+        AssertWithinTheGrid<CityFormTest3>(host, "CityRing3");
     }
 }

@@ -123,6 +123,11 @@ public class EnemyTests
         var ai = Troop<AITroopLaserTrack>(name);
         Play.Run(host, "frames 80");
         Assert.True(ai.isAiming);
+        // A projectile of its own side on the beam's path does not stop it.
+        Transform beam = ai.laserObj.transform;
+        var stray = new GameObject("Stray", typeof(SphereCollider));
+        stray.layer = LayerMask.NameToLayer("Enemy Projectile");
+        stray.transform.position = beam.position + beam.forward;
         Play.Run(host, "spawn Barrel 0 0.5 2.5");
         bool missiles = false;
         for (int i = 0; i < 120; i++)

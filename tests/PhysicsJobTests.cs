@@ -66,5 +66,11 @@ public class PhysicsJobTests
         }
         Assert.Equal(5, player.transform.position.x, 1);
         Assert.Equal(1, player.transform.position.y, 2);
+
+        movement.Move(Vector3.zero, false, true, Vector3.forward * 9999);
+        for (int i = 0; i < 10; i++) Engine.Frame();
+        Assert.True(player.transform.position.y > 2);
+        for (int i = 0; i < 200; i++) Engine.Frame();
+        Assert.Equal(1, player.transform.position.y, 2);
     }
 }

@@ -93,8 +93,12 @@ public class PlayerControlTests
         Assert.Null(thrown.transform.parent);
         Assert.True(thrown.GetComponent<InteractableItemGrabbing>().entity.activeSelf);
 
+        var slot = Play.Controller.itemBox.GetComponentsInChildren<ItemSlotScript>()[0].slot.transform;
+        Assert.Single(slot.GetComponentsInChildren<Transform>());
+
         Play.Run(host, "face Pistol(Clone)", "frames 1", "face Pistol(Clone)", "frames 1", "press E", "frames 2");
         Assert.Contains("items: *1:PistolIcon 2:ShotgunIcon 3:- ", host.State());
+        Assert.Equal(2, slot.GetComponentsInChildren<Transform>().Length);
 
         Play.Run(host, "face TrashBin", "frames 1", "face TrashBin", "frames 1");
         Assert.Contains("identify: \"Trash bin\"", host.State());

@@ -302,12 +302,16 @@ public class UnitTests
         var hpTalent = Engine.Find("TalentMaxHp(Clone)").GetComponent<InteractableGrabbing>();
         var armorTalent = Engine.Find("TalentMaxArmor(Clone)").GetComponent<InteractableGrabbing>();
         hpTalent.isShopping = armorTalent.isShopping = true;
+        hpTalent.price = 5;
+        Stats.GoldIncome(5);
         hpTalent.Interact(Play.Player, InteractTypes.E);
         Assert.Equal(100, Stats.maxHp);
+        Assert.Equal(5, Stats.goldCoin);
         Stats.BlueIncome(60);
         hpTalent.Interact(Play.Player, InteractTypes.E);
         Assert.Equal(104, Stats.maxHp);
         Assert.Equal(10, Stats.blueCoin);
+        Assert.Equal(0, Stats.goldCoin);
         armorTalent.Interact(Play.Player, InteractTypes.E);
         Assert.Equal(94, Stats.maxHp);
         Assert.Equal(6, Stats.maxArmor);

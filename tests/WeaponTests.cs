@@ -43,6 +43,15 @@ public class WeaponTests
     {
         Armed("Pistol");
         var gun = Play.Player.GetComponentInChildren<GunEntity>();
+        // A projectile of the troops' side on the way does not catch the cursor.
+        var cursor = Play.Controller.cursorPhysical.GetComponent<WorldUI>();
+        var stray = new GameObject("Stray", typeof(SphereCollider));
+        stray.layer = LayerMask.NameToLayer("Enemy Projectile");
+        stray.GetComponent<SphereCollider>().radius = 0.1f;
+        stray.transform.position = gun.shootObj.transform.position + (cursor.worldPos - gun.shootObj.transform.position).normalized * 0.5f;
+        Aim(1);
+        Assert.True(Vector3.Distance(cursor.worldPos, stray.transform.position) > 0.2f);
+        Object.Destroy(stray);
         // A mana orb lying ahead: its magnet does not stop the aim.
         Transform cam = Play.Controller.main_Camera.transform;
         Vector3 ahead = cam.position + cam.forward * 6;

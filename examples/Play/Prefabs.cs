@@ -104,7 +104,7 @@ public static partial class Scenes
         gun.obj1 = new GameObject[parts.Length];
         for (int i = 0; i < parts.Length; i++)
         {
-            gun.obj1[i] = Obj(parts[i], model.transform, new Vector3(0, 0, 0.1f), typeof(MeshRenderer));
+            gun.obj1[i] = Obj(parts[i], model.transform, new Vector3(0, 0, 0.1f), parts[i] == "Smoke" ? typeof(ParticleSystemRenderer) : typeof(MeshRenderer));
         }
 
         var item = pickup.GetComponent<T>();

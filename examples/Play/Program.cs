@@ -55,7 +55,7 @@ public class Host
         {
             return Run(words, words.Length > 1 ? string.Join(" ", words.Skip(1)) : "");
         }
-        catch (Exception e) when (e is FormatException || e is IndexOutOfRangeException)
+        catch (Exception e) when (e is FormatException || e is OverflowException || e is IndexOutOfRangeException)
         {
             return "bad arguments: " + line.Trim();
         }
@@ -150,8 +150,8 @@ public class Host
     // Mouse axes that turn the player's camera stick (through Player_Controller2) so the camera looks at the object.
     static void Face(GameObject target)
     {
-        var controller = GameObject.FindWithTag("GameController").GetComponent<GameControllerScript>();
-        var player = controller.main_Player;
+        var controller = GameObject.FindWithTag("GameController")?.GetComponent<GameControllerScript>();
+        var player = controller?.main_Player;
         if (!player) return;
         var control = player.GetComponent<Player_Controller2>();
         Transform cam = controller.main_Camera.transform;

@@ -31,7 +31,7 @@ public class CircleFlowing : CircleBehavior
             timeLeft -= Time.deltaTime;
 
             // Cosine interpolation
-            Vector3 newPos = HighPos - (HighPos - LowPos) * (1 + Mathf.Cos(timeLeft / timeDeltaList[0] * Mathf.PI)) / 2;
+            Vector3 newPos = LowPos + (HighPos - LowPos) * (1 + Mathf.Cos(timeLeft / timeDeltaList[0] * Mathf.PI)) / 2;
             if (isLocal) gameObject.transform.localPosition = newPos;
             else gameObject.transform.position = newPos;
 
@@ -47,7 +47,7 @@ public class CircleFlowing : CircleBehavior
             timeLeft -= Time.deltaTime;
 
             // Cosine interpolation
-            Vector3 newPos = LowPos + (HighPos - LowPos) * (1 + Mathf.Cos(timeLeft / timeDeltaList[1] * Mathf.PI)) / 2;
+            Vector3 newPos = HighPos - (HighPos - LowPos) * (1 + Mathf.Cos(timeLeft / timeDeltaList[1] * Mathf.PI)) / 2;
             if (isLocal) gameObject.transform.localPosition = newPos;
             else gameObject.transform.position = newPos;
 

@@ -183,6 +183,8 @@ public class AITroopRange : AIBasicTroop
             }
 
             targetObj = targetList[0];
+            dis = Vector3.Distance(GetTargetPos(targetObj), shootObj.transform.position);
+            surfaceCenter = Vector3.Normalize(GetTargetPos(targetObj) - shootObj.transform.position);
             bool fin = false;
             //小於180度，先右轉判斷
             for (float degree = 0; degree < 180; degree += Mathf.Max(adjustAngleStep, 3)) {

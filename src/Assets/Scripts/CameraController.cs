@@ -79,7 +79,7 @@ public class CameraController : MonoBehaviour
         var trumble = Vector3.zero;
         if (trumbleDuration > 0)
         {
-            trumble = new Vector3(Random.Range(-1, 1), Random.Range(-1, 1), Random.Range(-1, 1)) * trumbleIntensity;
+            trumble = new Vector3(Random.Range(-1f, 1f), Random.Range(-1f, 1f), Random.Range(-1f, 1f)) * trumbleIntensity;
             trumbleDuration -= Time.deltaTime;
         }
 

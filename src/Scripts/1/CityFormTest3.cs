@@ -106,7 +106,7 @@ public class CityFormTest3 : MonoBehaviour
         //from the edge, trace to 3 nodes
         //set 2 nodes after tracing
 
-        Vector2Int centerNodePos = new Vector2Int(1, 1) * cityRadius;
+        Vector2Int centerNodePos = new Vector2Int(1, 1) * (cityRadius - 1);
         SetWeight4(centerNodePos);
         Vector2Int[] endPos = new Vector2Int[endNodeCount];
 
@@ -315,7 +315,7 @@ public class CityFormTest3 : MonoBehaviour
 
             Vector2Int nodeXY = GetNodeXY(nodeIndex);
 
-            Vector3 nodePos = transform.position - new Vector3(1, 0, 1) * nodeMapPixel * nodeMapPixelLength * (cityLength / 2 + 1);
+            Vector3 nodePos = transform.position - new Vector3(1, 0, 1) * nodeMapPixel * nodeMapPixelLength * (cityLength / 2);
             Vector3 finalNodePos = nodePos + ((new Vector3(nodeXY.x, 0, nodeXY.y) * nodeMapPixel) * nodeMapPixelLength);
 
             if (nodeObj != null)
@@ -349,10 +349,10 @@ public class CityFormTest3 : MonoBehaviour
                         {
                             buildPos += Vector3.up * Mathf.Pow(nodeHeightMap[i][j], 1.5f) * heightMultiplier;
                         }
-                        buildPos.y *= Random.Range(0.8f, 1f) / 2;
+                        buildPos.y = transform.position.y + (buildPos.y - transform.position.y) * Random.Range(0.8f, 1f) / 2;
 
                         GameObject buildMassObj = Instantiate(massMapObj, buildPos, transform.rotation);
-                        buildMassObj.transform.localScale = new Vector3(8, buildMassObj.transform.position.y * 2, 8);
+                        buildMassObj.transform.localScale = new Vector3(8, (buildMassObj.transform.position.y - transform.position.y) * 2, 8);
                     }
                 }
             }
@@ -406,6 +406,7 @@ public class CityFormTest3 : MonoBehaviour
 
     private void SetWeight3(Vector2Int centerPos)
     {
+        if (!CheckNodeExist(centerPos)) return;
         cityNodes[GetNodeIndex(centerPos)].SetWeight(3);
 
         SetWeight2(centerPos + new Vector2Int(-1, 0));
@@ -416,12 +417,13 @@ public class CityFormTest3 : MonoBehaviour
 
     private void SetWeight2(Vector2Int centerPos)
     {
+        if (!CheckNodeExist(centerPos)) return;
         cityNodes[GetNodeIndex(centerPos)].SetWeight(2);
 
-        cityNodes[GetNodeIndex(centerPos + new Vector2Int(-1, 0))].SetWeight(1);
-        cityNodes[GetNodeIndex(centerPos + new Vector2Int(1, 0))].SetWeight(1);
-        cityNodes[GetNodeIndex(centerPos + new Vector2Int(0, -1))].SetWeight(1);
-        cityNodes[GetNodeIndex(centerPos + new Vector2Int(0, 1))].SetWeight(1);
+        if (CheckNodeExist(centerPos + new Vector2Int(-1, 0))) cityNodes[GetNodeIndex(centerPos + new Vector2Int(-1, 0))].SetWeight(1);
+        if (CheckNodeExist(centerPos + new Vector2Int(1, 0))) cityNodes[GetNodeIndex(centerPos + new Vector2Int(1, 0))].SetWeight(1);
+        if (CheckNodeExist(centerPos + new Vector2Int(0, -1))) cityNodes[GetNodeIndex(centerPos + new Vector2Int(0, -1))].SetWeight(1);
+        if (CheckNodeExist(centerPos + new Vector2Int(0, 1))) cityNodes[GetNodeIndex(centerPos + new Vector2Int(0, 1))].SetWeight(1);
     }
 
     //Set Mass Map functions

@@ -35,7 +35,7 @@ public class ItemBasicGun : ItemBasic
 
         LayerMask all = ~(1 << LayerMask.NameToLayer("TPP Only") | //排除特定圖層
             1 << LayerMask.NameToLayer("Friendly Projectile") |
-            1 << LayerMask.NameToLayer("Friendly Projectile") |
+            1 << LayerMask.NameToLayer("Enemy Projectile") |
             1 << LayerMask.NameToLayer("TransparentFX"));//定義要射的層
 
         RaycastHit hit;

@@ -199,12 +199,12 @@ public class PlayerInteractController : MonoBehaviour
                 }
                 if (inputManaer.GetHoldingKey(KeyCode.E))
                 {
-                    component.Interact(gameObject, InteractTypes.G);
+                    component.Interact(gameObject, InteractTypes.HoldingE);
 
                 }
                 if (inputManaer.GetInput(KeyCode.G))
                 {
-                    component.Interact(gameObject, InteractTypes.HoldingE);
+                    component.Interact(gameObject, InteractTypes.G);
 
                 }
                 if (inputManaer.GetHoldingKey(KeyCode.G))

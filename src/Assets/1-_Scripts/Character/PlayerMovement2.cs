@@ -54,6 +54,7 @@ public class PlayerMovement2 : MonoBehaviour
         {
             jumped = false;
         }
+        rb.velocity = new Vector3(rb.velocity.x, currentVelocity.y, rb.velocity.z); // the body carries the vertical speed
 		currentVelocity.y=0;
         Debug.Log(currentVelocity + transform.position);
         rb.MovePosition(currentVelocity * Time.deltaTime + transform.position);

@@ -215,9 +215,9 @@ public class CityFormTest : MonoBehaviour
                     {
                         modelPos += Vector3.up * Mathf.Pow(tempHeightMap[j][k], 1.5f) * heightMultiplier;
                     }
-                    modelPos.y *= Random.Range(0.8f, 1f) / 2;
+                    modelPos.y = transform.position.y + (modelPos.y - transform.position.y) * Random.Range(0.8f, 1f) / 2;
                     var temp = Instantiate(massMapObj, modelPos, transform.rotation);
-                    temp.transform.localScale = new Vector3(8, temp.transform.position.y * 2, 8);
+                    temp.transform.localScale = new Vector3(8, (temp.transform.position.y - transform.position.y) * 2, 8);
                 }
             }
 
@@ -235,6 +235,7 @@ public class CityFormTest : MonoBehaviour
 
     private void SetWeight3(Vector2Int centerPos)
     {
+        if (!CheckNodeExist(centerPos)) return;
         cityNodes[GetNodeIndex(centerPos)].SetWeight(3);
         SetWeight2(centerPos + new Vector2Int(-1, 0));
         SetWeight2(centerPos + new Vector2Int(+1, 0));
@@ -244,11 +245,12 @@ public class CityFormTest : MonoBehaviour
 
     private void SetWeight2(Vector2Int centerPos)
     {
+        if (!CheckNodeExist(centerPos)) return;
         cityNodes[GetNodeIndex(centerPos)].SetWeight(2);
-        cityNodes[GetNodeIndex(centerPos + new Vector2Int(-1, 0))].SetWeight(1);
-        cityNodes[GetNodeIndex(centerPos + new Vector2Int(+1, 0))].SetWeight(1);
-        cityNodes[GetNodeIndex(centerPos + new Vector2Int(0, -1))].SetWeight(1);
-        cityNodes[GetNodeIndex(centerPos + new Vector2Int(0, +1))].SetWeight(1);
+        if (CheckNodeExist(centerPos + new Vector2Int(-1, 0))) cityNodes[GetNodeIndex(centerPos + new Vector2Int(-1, 0))].SetWeight(1);
+        if (CheckNodeExist(centerPos + new Vector2Int(+1, 0))) cityNodes[GetNodeIndex(centerPos + new Vector2Int(+1, 0))].SetWeight(1);
+        if (CheckNodeExist(centerPos + new Vector2Int(0, -1))) cityNodes[GetNodeIndex(centerPos + new Vector2Int(0, -1))].SetWeight(1);
+        if (CheckNodeExist(centerPos + new Vector2Int(0, +1))) cityNodes[GetNodeIndex(centerPos + new Vector2Int(0, +1))].SetWeight(1);
     }
 
     private float GetMass(int weight, float distance)

@@ -28,7 +28,9 @@ public class InteractableGrabbing : InteractableBasic
 
         if (isShopping)
         {
-            if (!statsManager.GoldCost(price) || !statsManager.BlueCost(priceBlue) || !statsManager.UpdateMaxHp(-priceHp))
+            // nothing is charged unless every price can be paid
+            if (price > statsManager.goldCoin || priceBlue > statsManager.blueCoin || priceHp >= statsManager.maxHp ||
+                !statsManager.GoldCost(price) || !statsManager.BlueCost(priceBlue) || !statsManager.UpdateMaxHp(-priceHp))
             {
                 isOrdered = false;
             }

@@ -29,7 +29,7 @@ public class ItemSlotScript : MonoBehaviour
     {
         if (icon)
         {
-            Destroy(icon);
+            Destroy(icon.gameObject);
         }
         if (!image)
         {
@@ -42,7 +42,7 @@ public class ItemSlotScript : MonoBehaviour
     {
         if (icon)
         {
-            Destroy(icon);
+            Destroy(icon.gameObject);
         }
     }
 }

@@ -93,6 +93,7 @@ public class UnitStatsManager : MonoBehaviour
 
     public void RefreshEffect()
     {
+        if (isDead) return; // Death has removed the effects and their icons
         if (!shieldEffectEntity && isAI)
         {
             shieldEffectEntity = Instantiate(controllerScript.shieldEffect, transform.position, transform.rotation);
@@ -614,7 +615,8 @@ public class UnitStatsManager : MonoBehaviour
     private void RandomDrop(GameObject dropObj, int minCount, int maxCount)
     {
         // 创造掉落物
-        for (int i = 0; i < Random.Range(minCount, maxCount + 1); i++)
+        int dropCount = Random.Range(minCount, maxCount + 1);
+        for (int i = 0; i < dropCount; i++)
         {
             Vector3 randomThrowVec = new Vector3(Random.Range(-1f, 1f), Random.Range(0.8f, 1f), Random.Range(-1f, 1f));
             randomThrowVec = randomThrowVec.normalized;
