@@ -120,7 +120,7 @@ public class CityFormTest2 : MonoBehaviour
                 float targetAngle = (angle * j) + angleOffset + Random.Range(0, angle);
                 float x = Mathf.Sin(Mathf.Deg2Rad * targetAngle);
                 float y = Mathf.Cos(Mathf.Deg2Rad * targetAngle);
-                float length = (float)(i + 1) / (float)ringCount * ((float)cityRadius - (float)sideDistance - 1);
+                float length = (float)(i + 1) / ringCount * (cityRadius - sideDistance - 1);
                 Vector2Int nowPos = new Vector2Int((int)(length * y), (int)(length * x)) + centerNodePos;
 
                 if (Random.Range(0f, 1f) < Mathf.Pow(0.5f, i + 1))
@@ -491,8 +491,8 @@ public class CityFormTest2 : MonoBehaviour
 
     private Vector2Int GetNodeXY(int index)
     {
-        int indexX = (int)(index / cityLength);
-        int indexY = (int)(index % cityLength);
+        int indexX = index / cityLength;
+        int indexY = index % cityLength;
         return new Vector2Int(indexX, indexY);
     }
 

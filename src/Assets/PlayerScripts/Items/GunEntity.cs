@@ -37,7 +37,7 @@ public class GunEntity : MonoBehaviour
 
         // For the way that fire directly from gun
         RaycastHit hit;
-        if (Physics.Raycast(mainCamTransform.position, mainCamTransform.forward, out hit, 400.0f, (int)bulletLayerMask))
+        if (Physics.Raycast(mainCamTransform.position, mainCamTransform.forward, out hit, 400.0f, bulletLayerMask))
         {
             shootDirVec = Vector3.Normalize(hit.point - shootObj.transform.position);
         }

@@ -23,7 +23,7 @@ public class ShopTable : MonoBehaviour
 
     private GameObject RollItem()
     {
-        var result = default(GameObject);
+        GameObject result = null;
 
         var prob = new float[] { 1, 1, 5 };
         var possProb = new float[] { 1 };

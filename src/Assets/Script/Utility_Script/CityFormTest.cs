@@ -176,7 +176,7 @@ public class CityFormTest : MonoBehaviour
             cityNodes[i].massMap = tempMassMap;
             cityNodes[i].heightMap = tempHeightMap;
 
-            var obj = default(GameObject);
+            GameObject obj = null;
             switch (cityNodes[i].nodeWeight)
             {
                 case 1:

@@ -21,7 +21,7 @@ public class InteractableGrabbing : InteractableBasic
 
         if (isGrabbed) return;
 
-        bool isOrdered = true; ;
+        bool isOrdered = true;
 
         statsManager = encounteredPlayer.GetComponent<UnitStatsManager>();
         statsManager.InitialAddress();

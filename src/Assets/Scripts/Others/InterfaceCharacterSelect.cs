@@ -56,12 +56,12 @@ public class InterfaceCharacterSelect : MonoBehaviour
     void IdentifyCharacter()
     {
         Ray newMouseShootRay = controllerScript.main_Camera.ScreenPointToRay(Input.mousePosition);
-        LayerMask playerLayerMask = (LayerMask)controllerScript.main_Camera.cullingMask;
+        LayerMask playerLayerMask = controllerScript.main_Camera.cullingMask;
         RaycastHit hit;
 
         InterfaceCharacterDummy tempCharacterDummy = null;
 
-        if (Physics.Raycast(newMouseShootRay, out hit, 100.0f, (int)playerLayerMask, QueryTriggerInteraction.Ignore))
+        if (Physics.Raycast(newMouseShootRay, out hit, 100.0f, playerLayerMask, QueryTriggerInteraction.Ignore))
         {
             if (hit.collider.CompareTag("CharacterDummy"))
             {

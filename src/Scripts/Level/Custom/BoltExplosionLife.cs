@@ -87,7 +87,7 @@ public class BoltExplosionLife : MonoBehaviour
             Vector3 forwardPoint = branch.transform.position + branch.transform.forward; // 往前的子彈飛行距離的結果
             float angleUnit = 360f / branchCount;
             float errorAngle = Random.Range(angleUnit * i, angleUnit * (i + 1));
-            Vector3 errorVector = Mathf.Sin(errorAngle * 0.017453292f) * branch.transform.up * boltErrorRadius + Mathf.Cos(errorAngle * 0.017453292f) * branch.transform.right * boltErrorRadius;
+            Vector3 errorVector = Mathf.Sin(errorAngle * Mathf.Deg2Rad) * branch.transform.up * boltErrorRadius + Mathf.Cos(errorAngle * Mathf.Deg2Rad) * branch.transform.right * boltErrorRadius;
             Vector3 forcedPoint = forwardPoint + errorVector * Random.Range(0.5f, 1f);
             Vector3 forcedDirection = Vector3.Normalize(forcedPoint - branch.transform.position);//完成的方向
             GameObject thisBranch = Instantiate(boltBranch, branch.transform.position + branch.transform.forward * boltBranchLength, Quaternion.LookRotation(forcedDirection));
