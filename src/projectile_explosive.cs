@@ -105,16 +105,16 @@ public class ProjectileExplosive : ProjectileBasic {
             }
             if (rb != null)
             {
-                bool flag = false;
+                bool hasForceTag = false;
                 foreach (var tag in forceTags)
                 {
                     if (tag == rb.tag && !damagedObjs.Contains(rb.gameObject))
                     {
-                        flag = true;
+                        hasForceTag = true;
                         break;
                     }
                 }
-                if (!flag)
+                if (!hasForceTag)
                 {
                     continue;
                 }

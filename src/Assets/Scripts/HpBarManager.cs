@@ -43,10 +43,10 @@ public class HpBarManager : MonoBehaviour
     private void InitBar()
     {
         //实例化血条，把血条坐标装换成屏幕坐标，并挂在画布下，实现固定大小
-        GameObject jq = GameObject.FindWithTag("GameController");
-        GameControllerScript jqScript = jq.GetComponent<GameControllerScript>();
-        Canvas ui = jqScript.ingameInterface;
-        GameObject barGene = jqScript.hpBar;
+        GameObject gameController = GameObject.FindWithTag("GameController");
+        GameControllerScript controllerScript = gameController.GetComponent<GameControllerScript>();
+        Canvas ui = controllerScript.ingameInterface;
+        GameObject barGene = controllerScript.hpBar;
         Vector3 screenPos = Camera.main.WorldToScreenPoint(hpBarObj.transform.position);
         hpBar = Instantiate(barGene, screenPos, Quaternion.Euler(Vector3.zero), ui.transform);
         hpBar.GetComponent<WorldUI>().worldPos = hpBarObj.transform.position; //hpbar面朝自己的挂载物体，提供坐标

@@ -55,9 +55,9 @@ public class HpManager : MonoBehaviour
 
         //伤害弹出
         Vector3 textPos = Camera.main.WorldToScreenPoint(hitPos);
-        GameObject jq = GameObject.FindWithTag("GameController");
-        GameObject txGene = jq.GetComponent<GameControllerScript>().damageText;
-        Canvas ui = jq.GetComponent<GameControllerScript>().ingameInterface;
+        GameObject gameController = GameObject.FindWithTag("GameController");
+        GameObject txGene = gameController.GetComponent<GameControllerScript>().damageText;
+        Canvas ui = gameController.GetComponent<GameControllerScript>().ingameInterface;
         GameObject tx = Instantiate(txGene, textPos, Quaternion.Euler(Vector3.zero), ui.transform);
         DamageTextScript textScr = tx.GetComponent<DamageTextScript>();
         textScr.SetDamage(damage, UnitStatsManager.DamageType.hp, false);

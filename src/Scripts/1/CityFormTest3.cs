@@ -194,7 +194,7 @@ public class CityFormTest3 : MonoBehaviour
             float[][] nodeMassMap = cityNodes[nodeIndex].massMap;
             float[][] nodeHeightMap = cityNodes[nodeIndex].heightMap;
             float[][][] nodeRoadMap = cityNodes[nodeIndex].roadMap;
-            float oneValue = 1.0f / nodeMapPixel;
+            float unitPixel = 1.0f / nodeMapPixel;
 
             //find nearseNode
             Vector2Int[] nearNodePos = new Vector2Int[4] { new Vector2Int(0, 0), new Vector2Int(1, 0), new Vector2Int(0, 1), new Vector2Int(1, 1) };
@@ -237,7 +237,7 @@ public class CityFormTest3 : MonoBehaviour
                     for (int k = 0; k < nearNode.Length; k++)
                     {
                         //get node distance
-                        Vector2 nodeDist = ((new Vector2(i + 0.5f, j + 0.5f) * oneValue) - nearNodePos[k]);
+                        Vector2 nodeDist = ((new Vector2(i + 0.5f, j + 0.5f) * unitPixel) - nearNodePos[k]);
                         float dist1 = nodeDist.magnitude;
                         float dist2 = Mathf.Abs(nodeDist.x) + Mathf.Abs(nodeDist.y);
 
@@ -273,16 +273,16 @@ public class CityFormTest3 : MonoBehaviour
 
 
             //RoadMap
-            float fifth = Mathf.Max(nearNode[0].nodeWeight, nearNode[2].nodeWeight);
-            float sixth = Mathf.Max(nearNode[0].nodeWeight, nearNode[1].nodeWeight);
+            float horizontalRoadWeight = Mathf.Max(nearNode[0].nodeWeight, nearNode[2].nodeWeight);
+            float verticalRoadWeight = Mathf.Max(nearNode[0].nodeWeight, nearNode[1].nodeWeight);
 
             for (int i = 0; i < nodeRoadMap[0][0].Length; i++)
             {
-                nodeRoadMap[0][0][i] = fifth;
+                nodeRoadMap[0][0][i] = horizontalRoadWeight;
             }
             for (int i = 0; i < nodeRoadMap[1].Length; i++)
             {
-                nodeRoadMap[1][i][0] = sixth;
+                nodeRoadMap[1][i][0] = verticalRoadWeight;
             }
         }
     }

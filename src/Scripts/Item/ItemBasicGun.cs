@@ -71,8 +71,8 @@ public class ItemBasicGun : ItemBasic
         Vector3 direction = direct + shootPos.transform.position;
 
         float noise = Random.Range(0, 360);//一個360度
-        float noise2 = Random.Range(0f,errorRadius);//半徑
-        Vector3 forwardPoint = direction + Mathf.Sin(noise * Mathf.Deg2Rad) * shootPos.transform.up * noise2 + Mathf.Cos(noise * Mathf.Deg2Rad) * shootPos.transform.right * noise2; // 往前的子彈飛行距離的結果
+        float noiseRadius = Random.Range(0f,errorRadius);//半徑
+        Vector3 forwardPoint = direction + Mathf.Sin(noise * Mathf.Deg2Rad) * shootPos.transform.up * noiseRadius + Mathf.Cos(noise * Mathf.Deg2Rad) * shootPos.transform.right * noiseRadius; // 往前的子彈飛行距離的結果
 
         Vector3 forcedDirection = Vector3.Normalize(forwardPoint - shootPos.transform.position);//完成的方向
         Vector3 shootVector = forcedDirection * shootSpeed;

@@ -169,19 +169,19 @@ public class PlayerItemController : MonoBehaviour
         }
         else
         {//否则寻找无物体仓位
-            bool flag = false;
+            bool foundEmptySlot = false;
 
             for (i = 0; i < items.Length; i++)
             {
                 if (items[i] == null)
                 {
                     items[i] = item;
-                    flag = true;
+                    foundEmptySlot = true;
                     break;
                 }
             }
 
-            if (flag == false)
+            if (foundEmptySlot == false)
             {//没找到
                 ThrowItem(true);
                 return (GrabNewItem(item));

@@ -50,9 +50,9 @@ public class TrapNiddle : MonoBehaviour
             var unitScript = item.GetComponentInParent<UnitStatsManager>();
             if (unitScript && !hitList.Contains(unitScript))
             {
-                foreach (var item2 in damageTags)
+                foreach (var tag in damageTags)
                 {
-                    if (item2 == item.tag)
+                    if (tag == item.tag)
                     {
                         hitList.Add(unitScript);
                         unitScript.Hurt(damage, null, transform.position);
